@@ -1,0 +1,145 @@
+using UnityEngine;
+
+public class AngryStone : MonoBehaviour {
+
+	public int health = 3;
+	public GameObject DestroyEffect;
+	public GameObject DustEffect;
+	private UVAnimation DestroyEffectAnim;
+	private UVAnimation DustEffectAnim;
+	public int column;
+	public int row;
+
+	public int healDelay = 7;
+	public float uvAnimationTileX = 19f;
+	public float uvAnimationTileY = 3f;
+	public float framesPerSecond = 20.0f;
+
+	private GameManager manager;
+	public float index;
+	private bool allowHeal;
+	private bool heal;
+	private float HealingCounter = -1;
+	private float pauseFrames;
+	void Awake(){
+		manager = GameManager.getInstance ();
+	}
+	void Start () {
+
+		Vector3 effectPos = new Vector3 (
+			transform.position.x,
+			transform.position.y,
+			0.8f
+		);
+		GameObject effect = (GameObject) Instantiate(DestroyEffect, effectPos, Quaternion.identity);
+		effect.SetActive(false);
+		DestroyEffectAnim = effect.GetComponent<UVAnimation>();
+		DestroyEffectAnim.Paused = true;
+		effect = (GameObject) Instantiate(DustEffect, effectPos, Quaternion.identity);
+		effect.SetActive(false);
+		DustEffectAnim = effect.GetComponent<UVAnimation>();
+		DustEffectAnim.Cached = true;
+		DustEffectAnim.Paused = true;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if(health<3 && allowHeal && manager.GameStatus == GameManager.GameStatusList.Ready && manager.allowMove)
+		{
+			HealingCounter+=Time.deltaTime;
+			if(HealingCounter>healDelay){
+				heal = true;
+				allowHeal =	false;
+				HealingCounter = 0;
+			}
+		}
+		if (pauseFrames > 0) {
+			pauseFrames-=1;
+			return;
+		}
+		index += Time.smoothDeltaTime * framesPerSecond;
+
+		if (health == 3) {
+			if (index > 10)
+				index = 0;
+			if (Mathf.FloorToInt (index) == 5) {
+				pauseFrames = 30;	
+			}
+			if (Mathf.FloorToInt (index) == 9) {
+				pauseFrames = 30;	
+			}
+		}
+		if (health == 2) {
+            
+			if (!heal) {
+				if (index > 32)
+					index = 22;
+			} else {
+				if (index > 38) {
+					manager.OnWallHeal ();
+					index = 0;
+					health = 3;
+					HealingCounter = 0;
+				}
+			}
+			if (Mathf.FloorToInt (index) == 31) {
+				pauseFrames = 30;	
+			}
+		}
+		if (health == 1) {
+			if (!heal) {
+				if (index > 52)
+					index = 43;
+			} else {
+				if (Mathf.FloorToInt (index) >= 55) {
+					manager.OnWallHeal ();
+					index = 22;
+					health = 2;
+					HealingCounter = 0;
+					heal = false;
+					allowHeal = true;
+				}
+			}
+			
+			if (Mathf.FloorToInt (index) == 51) {
+				pauseFrames = 20;	
+			}
+		}
+		Vector2 offset = new Vector2 (1.0f / uvAnimationTileX, 1.0f / uvAnimationTileY);
+		
+		int uIndex = Mathf.FloorToInt(Mathf.FloorToInt(index) % uvAnimationTileX);
+		int vIndex = Mathf.FloorToInt(Mathf.FloorToInt(index) / uvAnimationTileX);
+		
+		Vector2 uvOffset = new Vector2(uIndex * offset.x, 1.0f - offset.y - vIndex*offset.y);
+		
+		GetComponent<Renderer> ().material.SetTextureOffset ("_MainTex", uvOffset);
+		GetComponent<Renderer> ().material.SetTextureScale ("_MainTex", offset);
+
+	}
+	public void OnHit()
+	{
+		--health;
+		pauseFrames = 0;
+		if (health == 2) {
+			index = 11;
+			heal = false;
+			HealingCounter = 0;
+			allowHeal = true;	
+			DustEffectAnim.Play();
+		}
+		if (health == 1) {
+			index = 38;
+			heal = false;
+			HealingCounter = 0;
+			allowHeal = true;
+			DustEffectAnim.Play();
+		}
+		if (health == 0) {
+			manager.getLevel().setLevelMapItemAtLocation(column, row, 1);
+			DestroyEffectAnim.Play();
+			Destroy((GameObject) DustEffectAnim.gameObject);
+			Destroy(gameObject);
+		}
+
+	}
+}
