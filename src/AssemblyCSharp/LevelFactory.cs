@@ -6,13 +6,13 @@ namespace AssemblyCSharp
 	/// <summary>
 	/// Plain value holder for one finished level's number, stars and time.
 	/// </summary>
-	public class LevelResult
+	public class LevelHistoryEntry
 	{
 		int levelNumber;
 		int stars;
 		float timeSpent;
 
-		public LevelResult(int _levelNumber, int _stars, float _timeSpent)
+		public LevelHistoryEntry(int _levelNumber, int _stars, float _timeSpent)
 		{
 			this.levelNumber = _levelNumber;
 			this.stars = _stars;
@@ -88,7 +88,7 @@ public partial class LevelFactory
     /// Private and static, so every result from every chapter lands in one list that lives until
     /// the app domain unloads; nothing here caps its size.
     /// </summary>
-    static List<AssemblyCSharp.LevelResult> LevelHistory = new List<AssemblyCSharp.LevelResult>(); // all result
+    static List<AssemblyCSharp.LevelHistoryEntry> LevelHistory = new List<AssemblyCSharp.LevelHistoryEntry>(); // all result
 	/// <summary>
 	/// Both volumes start at 100.
 	/// </summary>
