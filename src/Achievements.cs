@@ -19,13 +19,13 @@ public class Achievements : MonoBehaviour
     /// Parallel to AchivementKeys: the display name at index i belongs to the key at index i, so
     /// both arrays must keep the same order and length.
     /// </summary>
-    string[] AchivementNames = { "Ruby Master", "Star Newbie","Star Hunter","Star Champion","Ice Crasher","Ice Smasher","Juice Maniac","Fruit Squeezer","Master of Disaster","Ghost Buster","Combo Idol","Late Runner","Match Hero","Boost Roller","Easy Runner","Early Bird","Smart Matcher","Top Ranker","Rock Star","Score Legend"};
+    public string[] AchivementNames = { "Ruby Master", "Star Newbie","Star Hunter","Star Champion","Ice Crasher","Ice Smasher","Juice Maniac","Fruit Squeezer","Master of Disaster","Ghost Buster","Combo Idol","Late Runner","Match Hero","Boost Roller","Easy Runner","Early Bird","Smart Matcher","Top Ranker","Rock Star","Score Legend"};
 
     /// <summary>
     /// These keys are the PlayerPrefs suffixes, the game-service achievement ids, and the icon file
     /// stems ("&lt;key&gt;Unlocked"), so renaming one breaks all three lookups.
     /// </summary>
-    string[] AchivementKeys = { "RubyMaster", "StarNewbie","StarHunter","StarChampion","IceCrasher","IceSmasher","JuiceManiac","FruitSqueezer","MasterOfDisaster","GhostBuster","ComboIdol","LateRunner","MatchHero","BoostRoller","EasyRunner","EarlyBird","SmartMatcher","TopRanker","RockStar","ScoreLegend"};
+    public string[] AchivementKeys = { "RubyMaster", "StarNewbie","StarHunter","StarChampion","IceCrasher","IceSmasher","JuiceManiac","FruitSqueezer","MasterOfDisaster","GhostBuster","ComboIdol","LateRunner","MatchHero","BoostRoller","EasyRunner","EarlyBird","SmartMatcher","TopRanker","RockStar","ScoreLegend"};
 
 
     /// <summary>

@@ -12,13 +12,13 @@ public class SocialConnect : MonoBehaviour
 
     public delegate void ConnectionHandler(bool result);
 
-    string LeaderBoardURL = "https://www.game-server.example/fruitbump/server/leaderboards.php";
+    public string LeaderBoardURL = "https://www.game-server.example/fruitbump/server/leaderboards.php";
     string StatsURL = "http://www.game-server.example/fruitbump/server/stats.php";
 
     string FeedLink = "https://www.game-server.example/fb/fruitbump/";
     string FeedPicture = "https://www.game-server.example/fruitbump/images/icon.png";
     string hashKey = "YOUR_HASH_KEY";
-    int leaderboardId = 1;
+    public int leaderboardId = 1;
     
     Dictionary<string, object> appEventParams = new Dictionary<string,object>();
 	private static SocialConnect instance;

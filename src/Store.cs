@@ -74,6 +74,8 @@ public class Store : MonoBehaviour, IStoreListener {
 			{
 				builder.AddProduct (skus[i], ProductType.Consumable);
 			}
+			builder.AddProduct ("com.torvezo.ghostunlock", ProductType.NonConsumable);
+			builder.AddProduct ("com.torvezo.oceanunlock", ProductType.NonConsumable);
 
 			validator= new CrossPlatformValidator(GooglePlayTangle.Data(), AppleTangle.Data(), Application.bundleIdentifier);
 
@@ -163,8 +165,12 @@ public class Store : MonoBehaviour, IStoreListener {
 			dollars = 14.99f;
 		}
 
+		if(id == "com.torvezo.ghostunlock")LevelFactory.IsGhostTownLocked = false;
+		if(id == "com.torvezo.oceanunlock")LevelFactory.IsBlueOceanLocked = false;
 		LevelFactory.TotalPurchases += dollars;
 		LevelFactory.SaveData ();
+		LevelMapGui levelMap = FindObjectOfType<LevelMapGui>();
+		if(levelMap)levelMap.OnPurchase();
 		if(LevelFactory.AllowRemoveAds){
 			PlayerPrefs.SetString("RemoveAds","yes");
 			PlayerPrefs.Save ();

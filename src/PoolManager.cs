@@ -1,0 +1,75 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Keeps fruit and score popups that left the board hidden, so the level can reuse them instead
+/// of instantiating new ones. One per scene; getInstance makes it when the scene has none.
+/// </summary>
+public class PoolManager : MonoBehaviour
+{
+	private static PoolManager instance = null;
+
+	private List<Fruit> fruits = new List<Fruit>();
+	private List<ScoreText> scoreTexts = new List<ScoreText>();
+
+	void Awake()
+	{
+		instance = this;
+	}
+
+	public void cacheFruit(Fruit fruit)
+	{
+		fruit.gameObject.SetActive(false);
+		if (!fruits.Contains(fruit)) {
+			fruits.Add(fruit);
+		}
+	}
+
+	public void CacheScoreText(ScoreText scoreText)
+	{
+		scoreText.gameObject.SetActive(false);
+		if (!scoreTexts.Contains(scoreText)) {
+			scoreTexts.Add(scoreText);
+		}
+	}
+
+	/// <summary>
+	/// A cached fruit, still hidden (the caller places it and activates it), or null when none is
+	/// left.
+	/// </summary>
+	public Fruit TakeFruit()
+	{
+		while (fruits.Count > 0) {
+			Fruit fruit = fruits[fruits.Count - 1];
+			fruits.RemoveAt(fruits.Count - 1);
+			// Skips pooled objects that were destroyed while they waited.
+			if (fruit != null) {
+				return fruit;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// A cached score popup, still hidden, or null when none is left.
+	/// </summary>
+	public ScoreText TakeScoreText()
+	{
+		while (scoreTexts.Count > 0) {
+			ScoreText scoreText = scoreTexts[scoreTexts.Count - 1];
+			scoreTexts.RemoveAt(scoreTexts.Count - 1);
+			if (scoreText != null) {
+				return scoreText;
+			}
+		}
+		return null;
+	}
+
+	public static PoolManager getInstance()
+	{
+		if (instance == null) {
+			instance = new GameObject("PoolManager").AddComponent<PoolManager>();
+		}
+		return instance;
+	}
+}
