@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.UI;
 
 // The start: builds the game's scenes, loads "Menu", then runs frames and takes typed commands.
 public static class Program
@@ -20,14 +21,18 @@ public static class Program
 			adConfig = Environment.GetEnvironmentVariable("GAME_ADCONFIG") ?? string.Empty;
 		}
 
-		Host.Reported += (kind, text) => Console.WriteLine("[" + kind + "] " + text);
+		bool quit = false;
+		Host.Reported += (kind, text) => {
+			Console.WriteLine("[" + kind + "] " + text);
+			quit |= kind == "quit";
+		};
 		Host.Configure(settings);
 		Scenes.Register(adConfig);
 		Host.LoadFirstScene("Menu");
 		Host.Step(2);
 
 		string line;
-		while ((line = Console.ReadLine()) != null) {
+		while (!quit && (line = Console.ReadLine()) != null) {
 			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) {
 				continue;
@@ -79,8 +84,8 @@ public static class Program
 			Console.WriteLine("buttons: " + string.Join(" ", Host.ActiveButtons()));
 			// The other uGUI pieces on screen (settings bars, confirm messages, icons).
 			var shown = new List<string>();
-			foreach (UnityEngine.UI.Image image in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Image>()) {
-				if (image.enabled && image.GetComponent<UnityEngine.UI.Button>() == null) {
+			foreach (Image image in UnityEngine.Object.FindObjectsOfType<Image>()) {
+				if (image.enabled && image.GetComponent<Button>() == null) {
 					shown.Add(image.name);
 				}
 			}

@@ -79,34 +79,32 @@ public static class Scenes
 		return obj;
 	}
 
-	// A uGUI button with its image, onClick wired to action.
-	static Button Btn(GameObject parent, string name, UnityAction action, bool active = true)
+	// A uGUI image.
+	static GameObject Img(GameObject parent, string name, bool active = true)
 	{
 		GameObject obj = Child(parent, name, active);
 		obj.AddComponent<RectTransform>();
 		obj.AddComponent<Image>();
+		return obj;
+	}
+
+	// A uGUI button with its image, onClick wired to action.
+	static Button Btn(GameObject parent, string name, UnityAction action, bool active = true)
+	{
+		GameObject obj = Img(parent, name, active);
 		Button button = obj.AddComponent<Button>();
 		button.onClick.AddListener(action);
 		return button;
 	}
 
-	// An object drawn with a mesh renderer and one material.
-	static GameObject Sprite3D(GameObject parent, string name)
+	static void AddCamera()
 	{
-		GameObject obj = Child(parent, name);
-		obj.AddComponent<MeshRenderer>().material = Mat(name);
-		return obj;
-	}
-
-	static GameObject AddCamera(string name = "Main Camera")
-	{
-		GameObject obj = Child(null, name);
+		GameObject obj = Child(null, "Main Camera");
 		obj.tag = "MainCamera";
 		Camera camera = obj.AddComponent<Camera>();
 		camera.orthographic = true;
 		camera.orthographicSize = 6;
 		obj.transform.position = new Vector3(0, 0, -10);
-		return obj;
 	}
 
 	static AudioSource Music(GameObject obj, string clip)
@@ -131,13 +129,12 @@ public static class Scenes
 
 	// ---- prefabs
 
-	static GameObject Effect(string name, float tilesX = 5, float tilesY = 5)
+	// A sprite-sheet effect a board piece instantiates, hides and plays on a hit.
+	static GameObject Effect(string name)
 	{
 		return Host.Prefab(null, name, obj => {
 			obj.AddComponent<MeshRenderer>().material = Mat(name);
-			UVAnimation animation = obj.AddComponent<UVAnimation>();
-			animation.uvAnimationTileX = tilesX;
-			animation.uvAnimationTileY = tilesY;
+			obj.AddComponent<UVAnimation>();
 		});
 	}
 
@@ -349,16 +346,16 @@ public static class Scenes
 		menu.HighScoresButton = menu.UIButtons[5].gameObject;
 
 		// The settings window: uGUI buttons wired to SettingsUI, hidden until Settings opens it.
-		GameObject window = Child(canvas, "SettingsWindow", false);
+		GameObject window = Img(canvas, "SettingsWindow", false);
 		menu.SettingsWindow = window;
 		SettingsUI settings = window.AddComponent<SettingsUI>();
 		settings.SoundVolumes = new GameObject[5];
 		settings.MusicVolumes = new GameObject[5];
 		for (int i = 0; i < 5; i++) {
-			settings.SoundVolumes[i] = Child(window, "SoundBar" + (i + 1));
-			settings.SoundVolumes[i].AddComponent<Image>();
-			settings.MusicVolumes[i] = Child(window, "MusicBar" + (i + 1));
-			settings.MusicVolumes[i].AddComponent<Image>();
+			settings.SoundVolumes[i] = Img(window, "SoundBar" + (i + 1));
+		}
+		for (int i = 0; i < 5; i++) {
+			settings.MusicVolumes[i] = Img(window, "MusicBar" + (i + 1));
 		}
 		Btn(window, "SoundDown", settings.ReduceSound);
 		Btn(window, "SoundUp", settings.AddSound);
@@ -371,14 +368,12 @@ public static class Scenes
 		Btn(window, "CloseSettings", settings.CloseSettings);
 
 		// Confirm window: logout?, load?, please wait, saved, loaded, failed.
-		GameObject confirm = Child(window, "ConfirmWindow", false);
-		confirm.AddComponent<Image>();
+		GameObject confirm = Img(window, "ConfirmWindow", false);
 		settings.ConfirmWindow = confirm;
 		string[] messages = { "ConfirmLogout", "ConfirmLoad", "PleaseWait", "GameSaved", "GameLoaded", "Failed" };
 		settings.ConfirmMessages = new GameObject[messages.Length];
 		for (int i = 0; i < messages.Length; i++) {
-			settings.ConfirmMessages[i] = Child(confirm, messages[i], false);
-			settings.ConfirmMessages[i].AddComponent<Image>();
+			settings.ConfirmMessages[i] = Img(confirm, messages[i], false);
 		}
 		settings.ConfirmYesButton = Btn(confirm, "ConfirmYes", settings.AcceptConfirm).gameObject;
 		settings.ConfirmNoButton = Btn(confirm, "ConfirmNo", settings.RejectConfirm).gameObject;

@@ -5,8 +5,9 @@
 # Example: printf 'screen\npress Play\nwait 1\nscreen\n' | player/run.sh prefs=/tmp/prefs.txt
 set -e
 cd "$(dirname "$0")/.."
-dotnet build player/Player.csproj -nologo -v q >/dev/null
-dotnet build stubs/GameServer/GameServer.csproj -nologo -v q >/dev/null
+for project in player/Player.csproj stubs/GameServer/GameServer.csproj; do
+	out=$(dotnet build "$project" -nologo -v q 2>&1) || { echo "$out" >&2; exit 1; }
+done
 
 log=$(mktemp)
 dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "${PORT:-0}" ${SERVER_ADCONFIG:+--adconfig "$SERVER_ADCONFIG"} >"$log" 2>&1 &
