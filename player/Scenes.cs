@@ -219,13 +219,18 @@ public static class Scenes
 		});
 
 		// The header and its text and icon pieces.
+		// The prefabs' texts read "0", as the header counts from there.
 		GameObject scoreText = Host.Prefab(null, "HeaderText", obj => {
 			obj.AddComponent<MeshRenderer>().material = Mat("HeaderFont");
-			obj.AddComponent<TextMesh>().font = font;
+			TextMesh text = obj.AddComponent<TextMesh>();
+			text.font = font;
+			text.text = "0";
 		});
 		GameObject rubyText = Host.Prefab(null, "RubyText", obj => {
 			obj.AddComponent<MeshRenderer>().material = Mat("HeaderFont");
-			obj.AddComponent<TextMesh>().font = font;
+			TextMesh text = obj.AddComponent<TextMesh>();
+			text.font = font;
+			text.text = "0";
 		});
 		GameObject moves = Piece("MovesIcon", obj => obj.transform.localScale = new Vector3(1.2f, 1, 1));
 		GameObject clock = Piece("ClockIcon", obj => { });
