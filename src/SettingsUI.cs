@@ -332,8 +332,8 @@ public class SettingsUI : MonoBehaviour {
 										int.TryParse(v[0].Substring(5), out level);
 										PlayerPrefs.SetString("level-"+level, v[1]);
 
-										if(total < i)
-											total = i;
+										if(total < level)
+											total = level;
 									}
 								}
 								PlayerPrefs.SetInt("levels", total+1);
