@@ -339,9 +339,13 @@ public class SettingsUI : MonoBehaviour {
 								PlayerPrefs.SetInt("levels", total+1);
 								LevelFactory.LoadGameData();
 								PlayerPrefs.Save();
+							}else{
+								ShowConfirm(5);
 							}
 
 						}
+					}else{
+						ShowConfirm(5);
 					}
 				}
 			}

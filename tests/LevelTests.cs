@@ -95,8 +95,8 @@ public class LevelTests
 		Play.TapButton("GuiHints");
 		Host.Step(2);
 		Assert.Equal(GameManager.GameStatusList.Ready, game.GameStatus);
-		// Rubies, moves and the timer, which runs from 1:40 once play starts.
-		Assert.Equal(new[] { "7", "25", "1:39" }, HeaderTexts().Where(t => t != string.Empty).OrderBy(t => t.Length).ThenBy(t => t));
+		// Score, rubies, moves and the timer, which runs from 1:40 once play starts.
+		Assert.Equal(new[] { "0", "7", "25", "1:39" }, HeaderTexts().Where(t => t != string.Empty).OrderBy(t => t.Length).ThenBy(t => t));
 
 		// A level without a hint goes from the objectives straight to play.
 		Open(4);

@@ -210,6 +210,7 @@ public class SettingsTests
 			http.Close();
 		}
 		Assert.True(asked);
+		Assert.True(Shown("Failed"));
 		Assert.Equal(0, LevelFactory.RubyCount);
 		Assert.Equal(0, LevelFactory.getTotalStars());
 		Assert.Equal(string.Empty, PlayerPrefs.GetString("level-1"));
