@@ -31,6 +31,7 @@ public class ShopTests
 		Assert.Equal(3, LevelFactory.RubyCount);
 		Assert.True(Shop.IsShopActive);
 
+		Assert.True(Elreno.Adrotator.MyAdRotator.current.IsInterstitialsLoaded());
 		UnityEngine.Purchasing.UnityPurchasing.ApproveNextPurchaseForTest();
 		Play.TapButton("Shop", 2);
 		Host.Step();
@@ -38,6 +39,7 @@ public class ShopTests
 		Assert.Equal(33, PlayerPrefs.GetInt("ruby"));
 		Assert.Equal(1.99f, PlayerPrefs.GetFloat("Total-Purchases"));
 		Assert.Equal("yes", PlayerPrefs.GetString("RemoveAds"));
+		Assert.False(Elreno.Adrotator.MyAdRotator.current.IsInterstitialsLoaded());
 		Assert.True(Play.Reported("sound purchase"));
 		Assert.True(Play.Reported("facebook purchase 1.99 USD"));
 		Assert.Contains(Play.Reports, r => r.StartsWith("facebook purchase") && r.Contains("item=com.fruitbump.30rubyitem"));

@@ -132,8 +132,8 @@ namespace Elreno.Adrotator
 
            public void RemoveAds()
         {
-            // Reloading hides all banners; IsAdsRemoved is only read in AdRotatorConfig.Awake, so
-            // the later show calls depend on that flag.
+            // Reloading hides all banners; the flag stops every later show.
+            AdRotatorConfig.current.IsAdsRemoved = true;
             this.LoadConfiguration();
         }
 
