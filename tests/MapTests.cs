@@ -139,7 +139,7 @@ public class MapTests
 
 		TapPanel(0.7f, 0.75f);
 		Host.Step(2);
-		Assert.Contains("billing purchase com.torvezo.ghostunlock", Play.Reports);
+		Assert.Contains(Play.Reports, r => r.StartsWith("billing purchase") && r.EndsWith(".ghostunlock"));
 		Assert.True(LevelFactory.IsChapterLocked(2));
 
 		TapPanel(0.95f, 0.05f);

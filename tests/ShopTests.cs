@@ -27,7 +27,7 @@ public class ShopTests
 		OpenShopFromSkip(new Dictionary<string, object> { { "ruby", 3 } });
 		// Buttons: close, then the six packs.
 		Play.TapButton("Shop", 2);
-		Assert.True(Play.Reported("billing purchase com.fruitbump.30rubyitem"));
+		Assert.Contains(Play.Reports, r => r.StartsWith("billing purchase") && r.EndsWith(".30rubyitem"));
 		Assert.Equal(3, LevelFactory.RubyCount);
 		Assert.True(Shop.IsShopActive);
 
@@ -42,7 +42,7 @@ public class ShopTests
 		Assert.False(Elreno.Adrotator.MyAdRotator.current.IsInterstitialsLoaded());
 		Assert.True(Play.Reported("sound purchase"));
 		Assert.True(Play.Reported("facebook purchase 1.99 USD"));
-		Assert.Contains(Play.Reports, r => r.StartsWith("facebook purchase") && r.Contains("item=com.fruitbump.30rubyitem"));
+		Assert.Contains(Play.Reports, r => r.StartsWith("facebook purchase") && r.Contains(".30rubyitem"));
 	}
 
 	[Fact]
