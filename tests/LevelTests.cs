@@ -342,4 +342,20 @@ public class LevelTests
 		Assert.Empty(Play.Drawn("RemoveAds"));
 		Assert.Equal(2, Play.Drawn("GuiLevelComplete").Count(r => r.Kind == "button"));
 	}
+
+	[Fact]
+	public void RatePromptComesOnEveryFifteenthLevelAndLevel115UntilDeclined()
+	{
+		foreach (int level in new[] { 15, 115, 16 }) {
+			GameManager game = Open(level, new Dictionary<string, object> { { "levels", 201 } });
+			TapToPlay();
+			Complete(game, 3000, 0);
+			Assert.Equal(level != 16, Play.Drawn("RateUs").Count > 0);
+		}
+		GameManager declined = Open(15, new Dictionary<string, object> { { "levels", 201 }, { RateUs.RateSaveKey, "no" } });
+		TapToPlay();
+		Complete(declined, 3000, 0);
+		Assert.Empty(Play.Drawn("RateUs"));
+		Assert.Equal(2, Play.Drawn("GuiLevelComplete").Count(r => r.Kind == "button"));
+	}
 }
