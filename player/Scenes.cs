@@ -15,7 +15,7 @@ public static class Scenes
 	static Font font;
 	static GameObject RateUsPrefab, RemoveAdsPrefab;
 	static GameObject FruitPrefab, BombPrefab, GlassPrefab, BrickPrefab, IceCubePrefab, AngryStonePrefab, AngryWallPrefab, PumpkinPrefab, GhostPrefab, BlackGhostPrefab;
-	static GameObject HeaderPrefab, ObjectivesPrefab, HintsPrefab, NoLivesPrefab, PausePrefab, MissionFailedPrefab, LevelCompletePrefab;
+	static GameObject HeaderPrefab, ObjectivesPrefab, HintsPrefab, NoLivesPrefab, PausePrefab, MissionFailedPrefab, LevelCompletePrefab, ScoreTextPrefab;
 
 	/// <summary>
 	/// Registers the prefabs and the scenes "Menu", "Chapters", "LevelMap" and "LevelGame".
@@ -240,6 +240,13 @@ public static class Scenes
 			header.RubyTextPrefab = rubyText;
 			header.MovesPrefab = moves;
 			header.ClockPrefab = clock;
+		});
+
+		// The score and message popup.
+		ScoreTextPrefab = Piece("ScoreText", obj => {
+			ScoreText popup = obj.AddComponent<ScoreText>();
+			popup.MessagesMaterial = Mat("Messages");
+			popup.ScoresMaterial = Mat("Scores");
 		});
 
 		// Board pieces with their effects.
@@ -506,6 +513,7 @@ public static class Scenes
 		manager.PausePrefab = PausePrefab;
 		manager.MissionFailedPrefab = MissionFailedPrefab;
 		manager.LevelCompletePrefab = LevelCompletePrefab;
+		manager.ScoreTextPrefab = ScoreTextPrefab;
 		manager.PauseButton = Tex("PauseButton", 128, 128);
 		manager.WallHealSound = Clip("wall-heal");
 		manager.BombExplodeSound = Clip("bomb-explode");

@@ -40,6 +40,8 @@ public class GameManager : MonoBehaviour
 	public GameObject PausePrefab;
 	public GameObject MissionFailedPrefab;
 	public GameObject LevelCompletePrefab;
+	// ScoreText with its two sheets, as GetScoreText hands it out.
+	public GameObject ScoreTextPrefab;
 
 	public Texture PauseButton;
 	public AudioClip WallHealSound;
@@ -283,6 +285,21 @@ public class GameManager : MonoBehaviour
 		allowMove = false;
 		StopAllCoroutines();
 		Destroy(gameObject);
+	}
+
+	/// <summary>
+	/// A score popup for the swap engine: a pooled one shown again (the pool keeps them hidden),
+	/// else a new one of the prefab under the manager.
+	/// </summary>
+	public ScoreText GetScoreText ()
+	{
+		ScoreText scoreText = PoolManager.getInstance().TakeScoreText();
+		if (scoreText == null) {
+			scoreText = ((GameObject)Instantiate(ScoreTextPrefab, Vector3.zero, Quaternion.identity)).GetComponent<ScoreText>();
+			scoreText.transform.parent = transform;
+		}
+		scoreText.gameObject.SetActive(true);
+		return scoreText;
 	}
 
 	public Level getLevel ()

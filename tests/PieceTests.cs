@@ -257,12 +257,8 @@ public class PieceTests
 		Play.Wait(4);
 		Assert.Contains("1000", texts());
 
-		// No prefab makes the popup: it is built here on the game's board, as the pool returns it.
-		GameObject obj = new GameObject("ScoreText");
-		obj.AddComponent<MeshRenderer>();
-		ScoreText popup = obj.AddComponent<ScoreText>();
-		popup.ScoresMaterial = new Material() { name = "Scores" };
-		popup.MessagesMaterial = new Material() { name = "Messages" };
+		// The popup the swap engine would ask the game for.
+		ScoreText popup = GameManager.getInstance().GetScoreText();
 		popup.ShowScore(55, 2, 3);
 		Material look = popup.GetComponent<Renderer>().material;
 		Assert.Equal(new Vector2(0.4f, 0), look.mainTextureOffset);
@@ -270,20 +266,19 @@ public class PieceTests
 		Host.Step(30);
 		Assert.True(popup.transform.position.y > 3 && popup.GetComponent<Renderer>().material.color.a < 1);
 		Play.Wait(1);
-		Assert.False(obj.activeSelf);
-		Assert.Same(popup, PoolManager.getInstance().TakeScoreText());
+		Assert.False(popup.gameObject.activeSelf);
+		Assert.Same(popup, GameManager.getInstance().GetScoreText());
 
-		obj.SetActive(true);
-		popup.ShowMessage(9);
+		popup.ShowMessage(7);
 		look = popup.GetComponent<Renderer>().material;
 		Assert.StartsWith("Messages", look.name);
-		Assert.Equal(new Vector2(0.25f, 0.4f), look.mainTextureOffset);
-		Assert.Equal(new Vector3(3.5f, 3.5f, 0.32f), popup.transform.position);
-		Play.Wait(1);
+		Assert.Equal(new Vector2(0.75f, 0.6f), look.mainTextureOffset);
+		Assert.Equal(new Vector3(3.5f, 3.5f, 0.3f), popup.transform.position);
+		Play.Wait(0.6f);
 		Assert.Equal(6f, popup.transform.localScale.x, 3);
-		Assert.True(obj.activeSelf);
+		Assert.True(popup.gameObject.activeSelf);
 		Play.Wait(3);
-		Assert.False(obj.activeSelf);
-		Assert.Same(popup, PoolManager.getInstance().TakeScoreText());
+		Assert.False(popup.gameObject.activeSelf);
+		Assert.Same(popup, GameManager.getInstance().GetScoreText());
 	}
 }
