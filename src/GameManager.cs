@@ -147,16 +147,13 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A pooled fruit, else a new one of a random colour; a bomb is always new.
+	/// A new fruit, or bomb, of a random colour.
 	/// </summary>
 	void AddFruit (int column, int row, bool bomb)
 	{
-		Fruit fruit = bomb ? null : PoolManager.getInstance().TakeFruit();
-		if (fruit == null) {
-			GameObject fruitObject = (GameObject)Instantiate(bomb ? BombPrefab : FruitPrefab, Vector3.zero, Quaternion.identity);
-			fruitObject.tag = colors[Random.Range(0, colors.Length)];
-			fruit = fruitObject.GetComponent<Fruit>();
-		}
+		GameObject fruitObject = (GameObject)Instantiate(bomb ? BombPrefab : FruitPrefab, Vector3.zero, Quaternion.identity);
+		fruitObject.tag = colors[Random.Range(0, colors.Length)];
+		Fruit fruit = fruitObject.GetComponent<Fruit>();
 		fruit.transform.parent = transform;
 		fruit.Place(column, row);
 		level.setFruitLocation(column, row, fruit);

@@ -2,8 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Keeps fruit and score popups that left the board hidden, so the level can reuse them instead
-/// of instantiating new ones. One per scene; getInstance makes it when the scene has none.
+/// Keeps fruit and score popups that left the board hidden; GameManager.GetScoreText reuses the
+/// popups instead of instantiating new ones. One per scene; getInstance makes it when the scene
+/// has none.
 /// </summary>
 public class PoolManager : MonoBehaviour
 {
@@ -31,23 +32,6 @@ public class PoolManager : MonoBehaviour
 		if (!scoreTexts.Contains(scoreText)) {
 			scoreTexts.Add(scoreText);
 		}
-	}
-
-	/// <summary>
-	/// A cached fruit, still hidden (the caller places it and activates it), or null when none is
-	/// left.
-	/// </summary>
-	public Fruit TakeFruit()
-	{
-		while (fruits.Count > 0) {
-			Fruit fruit = fruits[fruits.Count - 1];
-			fruits.RemoveAt(fruits.Count - 1);
-			// Skips pooled objects that were destroyed while they waited.
-			if (fruit != null) {
-				return fruit;
-			}
-		}
-		return null;
 	}
 
 	/// <summary>

@@ -13,6 +13,7 @@ internal static class TestHooks
 	internal static void Reset()
 	{
 		FailAdLoads.Clear();
+		AmazonMobileAds.MobileAds.FailLoads = false;
 		Facebook.Unity.FB.Reset();
 		ChartboostSDK.Chartboost.Reset();
 		GoogleMobileAds.Api.RewardBasedVideoAd.Reset();

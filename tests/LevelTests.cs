@@ -171,7 +171,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void TimeUpAndTheBombShowTheirOwnBoardsAndExitGoesToTheMap()
+	public void TimeUpShowsItsBoardAndExitGoesToTheMap()
 	{
 		GameManager game = Open(2, new Dictionary<string, object> { { "levels", 3 } });
 		TapToPlay();
@@ -182,13 +182,7 @@ public class LevelTests
 		// Not the newest level: no skip, and the fail is not counted.
 		Assert.Equal(2, Play.Drawn("GuiMissionFailed").Count(r => r.Kind == "button"));
 		Assert.Equal(0, SessionManager.current.LastLevelFails);
-
-		game = Open(5);
-		TapToPlay();
-		Play.Wait(60);
-		Assert.Equal(GameManager.GameStatusList.MissionFailed, game.GameStatus);
-		Assert.Contains(Play.Drawn("GuiMissionFailed"), r => r.Texture == "MissionFailed");
-		Play.TapButton("GuiMissionFailed", 2);
+		Play.TapButton("GuiMissionFailed", 1);
 		Play.Wait(1);
 		Assert.Equal("LevelMap", Host.CurrentScene);
 	}
@@ -207,22 +201,6 @@ public class LevelTests
 		Assert.Equal(2, PlayerPrefs.GetInt("levels"));
 		Play.Wait(1);
 		Assert.Equal("LevelMap", Host.CurrentScene);
-	}
-
-	[Fact]
-	public void SkippingWithTooFewRubiesOpensTheShop()
-	{
-		GameManager game = Open(1, new Dictionary<string, object> { { "ruby", 9 } });
-		TapToPlay();
-		RunOutOfMoves(game);
-		Play.TapButton("GuiMissionFailed", 1);
-		Host.Step();
-		Play.TapButton("GuiMissionFailed", 1);
-		Host.Step();
-		Assert.NotNull(Play.Find<Shop>());
-		Assert.Empty(Play.Drawn("GuiMissionFailed"));
-		Assert.Equal(9, LevelFactory.RubyCount);
-		Assert.Equal(1, LevelFactory.lastUnlockedLevel);
 	}
 
 	[Fact]
@@ -335,12 +313,14 @@ public class LevelTests
 		Play.Wait(3);
 		Assert.Equal(2, Play.Drawn("GuiLevelComplete").Count(r => r.Kind == "button"));
 
-		// Not after a purchase.
-		game = Open(20, new Dictionary<string, object> { { "levels", 40 }, { "Total-Purchases", 0.99f } });
-		TapToPlay();
-		Complete(game, 3000, 0);
-		Assert.Empty(Play.Drawn("RemoveAds"));
-		Assert.Equal(2, Play.Drawn("GuiLevelComplete").Count(r => r.Kind == "button"));
+		// Not after a purchase, nor when the last unlocked level is no multiple of 20.
+		foreach (var prefs in new[] { new Dictionary<string, object> { { "levels", 40 }, { "Total-Purchases", 0.99f } }, new Dictionary<string, object> { { "levels", 41 } } }) {
+			game = Open(20, prefs);
+			TapToPlay();
+			Complete(game, 3000, 0);
+			Assert.Empty(Play.Drawn("RemoveAds"));
+			Assert.Equal(2, Play.Drawn("GuiLevelComplete").Count(r => r.Kind == "button"));
+		}
 	}
 
 	[Fact]

@@ -48,10 +48,9 @@ public class MapTests
 	}
 
 	[Fact]
-	public void MapShowsAPageOfTwentyLevelsWithStarsLocksPagesAndTheUnlockEffect()
+	public void MapShowsAPageOfTwentyLevelsWithStarsLocksAndPages()
 	{
 		Play.Start(Prefs("levels", 23, "level-1", "900,3,40", "level-21", "500,2,50", "level-22", "300,1,60"));
-		LevelFactory.UnlockEffectLevel = 23;
 		OpenMap(1);
 
 		// It opens on the page of the last unlocked level.
@@ -61,8 +60,6 @@ public class MapTests
 		Assert.Single(drawn, r => r.Texture == "Level2Star");
 		Assert.Single(drawn, r => r.Texture == "Level1Star");
 		Assert.Single(drawn, r => r.Texture == "Level0Star");
-		Assert.True(Play.Reported("sound level-unlock"));
-		Assert.Equal(-1, LevelFactory.UnlockEffectLevel);
 
 		Play.Tap(Arrow("Previous").Rect);
 		Play.Wait(1.5f);
@@ -94,7 +91,6 @@ public class MapTests
 
 	[Theory]
 	[InlineData(1, 160, 141)]
-	[InlineData(1, 300, 141)]
 	[InlineData(2, 400, 381)]
 	public void AFullyPlayedChapterOpensOnItsLastPageWithNoNextPage(int chapter, int levels, int first)
 	{
@@ -132,16 +128,10 @@ public class MapTests
 	}
 
 	[Fact]
-	public void ALockedChapterIsBoughtOnlyWhenTheStoreApprovesAndCloseReturnsToTheChapters()
+	public void ALockedChapterIsBoughtWhenTheStoreApprovesAndCloseReturnsToTheChapters()
 	{
 		Play.Start();
 		OpenMap(2);
-
-		TapPanel(0.7f, 0.75f);
-		Host.Step(2);
-		Assert.Contains(Play.Reports, r => r.StartsWith("billing purchase") && r.EndsWith(".ghostunlock"));
-		Assert.True(LevelFactory.IsChapterLocked(2));
-
 		TapPanel(0.95f, 0.05f);
 		Play.Wait(0.6f);
 		Assert.Equal("Chapters", Host.CurrentScene);

@@ -235,9 +235,13 @@ public class PieceTests
 		Assert.Null(Play.Find<GuiMissionFailed>());
 		Play.Wait(3);
 		Assert.True(bomb == null);
-		Assert.NotNull(Play.Find<GuiMissionFailed>());
+		Assert.Contains(Play.Drawn("GuiMissionFailed"), r => r.Texture == "MissionFailed");
 		Assert.Equal(GameManager.GameStatusList.MissionFailed, GameManager.getInstance().GameStatus);
 		Assert.Equal(4, LevelFactory.lives);
+		// The newest level's board: retry, skip, exit.
+		Play.TapButton("GuiMissionFailed", 2);
+		Play.Wait(1);
+		Assert.Equal("LevelMap", Host.CurrentScene);
 	}
 
 	[Fact]

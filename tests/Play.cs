@@ -18,9 +18,13 @@ public static class Play
 	public static readonly List<string> Reports = new List<string>();
 	static GameServer.Server server;
 
+	// One PlayerPrefs file for the run, emptied at every start and deleted at the end.
+	static readonly string prefsFile = Path.Combine(Path.GetTempPath(), "game-test-" + Environment.ProcessId + ".prefs");
+
 	static Play()
 	{
 		Host.Reported += (kind, text) => Reports.Add(kind + " " + text);
+		AppDomain.CurrentDomain.ProcessExit += (sender, e) => File.Delete(prefsFile);
 	}
 
 	/// <summary>The game-server stand-in on a free loopback port, started once for the run.</summary>
@@ -44,8 +48,12 @@ public static class Play
 		Host.Reset();
 		ResetStatics();
 		Reports.Clear();
-		string file = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
-		var settings = new Dictionary<string, string> { { "prefs", file }, { "seed", "1" }, { "platform", platform } };
+		File.Delete(prefsFile);
+		// Every setting pinned, so no GAME_* variable of the environment changes a result.
+		var settings = new Dictionary<string, string> {
+			{ "prefs", prefsFile }, { "seed", "1" }, { "platform", platform }, { "screen", "1080x1920" }, { "bundle", "com.example.game" },
+			{ "resources", Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "src", "Resources")) }
+		};
 		settings["www-base"] = withServer ? "http://127.0.0.1:" + Server.Port : "http://127.0.0.1:9";
 		Host.Configure(settings);
 		if (prefs != null) {

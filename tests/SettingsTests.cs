@@ -90,10 +90,10 @@ public class SettingsTests
 		Assert.Equal(0, PlayerPrefs.GetInt("Music-Volume"));
 	}
 
-	// Progress of a player with levels 1 and 2 done (5 stars), 3 open and 7 rubies.
+	// Progress of a player with levels 1, 2 and 4 done (6 stars), 3 skipped, 5 open and 7 rubies.
 	static Dictionary<string, object> Progress()
 	{
-		return Prefs("levels", 3, "level-1", "900,3,40", "level-2", "500,2,50", "ruby", 7);
+		return Prefs("levels", 5, "level-1", "900,3,40", "level-2", "500,2,50", "level-4", "300,1,60", "ruby", 7);
 	}
 
 	static void Load(string answer = "ConfirmYes")
@@ -119,23 +119,11 @@ public class SettingsTests
 		Load();
 		Assert.True(Shown("GameLoaded"));
 		Assert.Equal(7, LevelFactory.RubyCount);
-		Assert.Equal(3, LevelFactory.lastUnlockedLevel);
-		Assert.Equal(5, LevelFactory.getTotalStars());
+		// Open past the highest saved level, not past the count of saved levels.
+		Assert.Equal(5, LevelFactory.lastUnlockedLevel);
+		Assert.Equal(6, LevelFactory.getTotalStars());
 		Assert.Equal(500, LevelFactory.GetLevelResult(2).score);
 		Assert.Equal(7, PlayerPrefs.GetInt("ruby"));
-	}
-
-	[Fact]
-	public void CloudLoadUnlocksPastTheLastSavedLevelWhenALevelWasSkipped()
-	{
-		OpenSettings(Prefs("levels", 5, "level-1", "900,3,40", "level-2", "500,2,50", "level-4", "300,1,60"));
-		Play.Press("SaveGame");
-		Play.Press("ConfirmClose");
-		Host.Step();
-
-		OpenSettings();
-		Load();
-		Assert.Equal(5, LevelFactory.lastUnlockedLevel);
 	}
 
 	[Fact]

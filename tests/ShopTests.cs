@@ -19,6 +19,8 @@ public class ShopTests
 		Play.TapButton("GuiMissionFailed", 1);
 		Host.Step(2);
 		Assert.True(Shop.IsShopActive);
+		Assert.Empty(Play.Drawn("GuiMissionFailed"));
+		Assert.Equal(1, LevelFactory.lastUnlockedLevel);
 	}
 
 	[Fact]
