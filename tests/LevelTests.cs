@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -59,6 +60,19 @@ public class LevelTests
 		game.getLevel().moves = 0;
 		Play.Wait(3);
 		Assert.Equal(GameManager.GameStatusList.OutOfMoves, game.GameStatus);
+	}
+
+	/// <summary>
+	/// Stops the server's log and gives the fields of the one stats post it logged, after checking
+	/// their hash as the server does.
+	/// </summary>
+	static Dictionary<string, string> PostedStats(StringWriter log)
+	{
+		Play.Server.Log = null;
+		string line = log.ToString().Split('\n').Single(l => l.Contains("/stats.php "));
+		var stats = line.Substring(line.IndexOf(".php ") + 5).Trim().Split('&').Select(p => p.Split('=', 2)).ToDictionary(p => p[0], p => p[1]);
+		Assert.Equal(GameServer.Server.Md5(stats["level"] + ":" + stats["score"] + ":" + stats["lb"] + ":" + Play.Server.HashKey), stats["hash"], ignoreCase: true);
+		return stats;
 	}
 
 	static string Label(string owner, string start)
@@ -152,12 +166,13 @@ public class LevelTests
 	public void FailingTheNewestLevelShowsTheBoardPostsStatsAndCountsTheFail()
 	{
 		GameManager game = Open(1, null, true);
-		int posted = Play.Server.Stats.Count;
+		var log = new StringWriter();
+		Play.Server.Log = TextWriter.Synchronized(log);
 		TapToPlay();
 		RunOutOfMoves(game);
 		Assert.Contains(Play.Drawn("GuiMissionFailed"), r => r.Texture == "OutOfMoves");
 		Assert.True(Play.Reported("sound voice-out-of-moves"));
-		var stats = Play.Server.Stats.Skip(posted).Single();
+		var stats = PostedStats(log);
 		Assert.Equal("1", stats["level"]);
 		Assert.Equal("0", stats["result"]);
 		Assert.Equal(1, SessionManager.current.LastLevelFails);
@@ -211,7 +226,8 @@ public class LevelTests
 		LevelFactory.CurrentLevel = 1;
 		Play.Go("LevelGame");
 		GameManager game = GameManager.getInstance();
-		int posted = Play.Server.Stats.Count;
+		var log = new StringWriter();
+		Play.Server.Log = TextWriter.Synchronized(log);
 		TapToPlay();
 		Complete(game, 1000, 3);
 
@@ -222,7 +238,7 @@ public class LevelTests
 		Assert.Equal(2, PlayerPrefs.GetInt("levels"));
 		Assert.Equal(2, LevelFactory.UnlockEffectLevel);
 		Assert.Equal(100f, PlayerPrefs.GetFloat("Ach-EasyRunner"));
-		var stats = Play.Server.Stats.Skip(posted).Single();
+		var stats = PostedStats(log);
 		Assert.Equal(new[] { "1", "1408", "2", "1" }, new[] { stats["level"], stats["score"], stats["stars"], stats["result"] });
 		using (var http = new System.Net.Http.HttpClient()) {
 			string board = http.GetStringAsync("http://127.0.0.1:" + Play.Server.Port + "/leaderboards.php?ac=load").Result;

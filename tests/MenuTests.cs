@@ -112,7 +112,7 @@ public class MenuTests
 
 			Play.Wait(1.5f);
 			Assert.Contains("NewGame", Host.ActiveButtons());
-			Assert.Equal(64, Play.Find<MenuGui>().NewGameIcon.sprite.texture.width);
+			Assert.Equal("http://promo.example/icon.png", Play.Find<MenuGui>().NewGameIcon.sprite.name);
 
 			Play.Press("NewGame");
 			Assert.Contains("url market://details?id=other.game", Play.Reports);

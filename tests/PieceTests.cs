@@ -35,7 +35,7 @@ public class PieceTests
 
 	static string Look(Component piece)
 	{
-		return piece.GetComponent<Renderer>().sharedMaterial.name.Replace(" (Instance)", string.Empty);
+		return piece.GetComponent<Renderer>().material.name.Replace(" (Instance)", string.Empty);
 	}
 
 	static int EffectsPlaying()
@@ -226,7 +226,7 @@ public class PieceTests
 		var phases = new SortedSet<int>();
 		for (int frame = 0; frame < 30 * 60 && !bomb.isExploded; frame++) {
 			Vector2 offset = bomb.GetComponent<Renderer>().material.mainTextureOffset;
-			int sheetFrame = Mathf.RoundToInt(offset.x * 7) + 7 * Mathf.RoundToInt((0.8f - offset.y) / 0.2f);
+			int sheetFrame = Mathf.FloorToInt(offset.x * 7 + 0.5f) + 7 * Mathf.FloorToInt((0.8f - offset.y) / 0.2f + 0.5f);
 			phases.Add(sheetFrame / 2);
 			Host.Step();
 		}

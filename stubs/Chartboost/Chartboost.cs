@@ -93,7 +93,6 @@ namespace ChartboostSDK
 
 	public enum CBImpressionError
 	{
-		Internal = 0,
 		NoAdFound = 1
 	}
 }

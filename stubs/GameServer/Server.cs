@@ -25,7 +25,7 @@ using System.Threading.Tasks;
 
 namespace GameServer
 {
-	public class Server : IDisposable
+	public class Server
 	{
 		public const string DefaultAdConfig = "bcfg-am-fa-ad fcfg-am-ch-un-fa vcfg-un-ad refresh1 interval1";
 
@@ -60,19 +60,6 @@ namespace GameServer
 			s.listener.Start();
 			Task.Run(s.Loop);
 			return s;
-		}
-
-		// Stats posted so far (copies), oldest first.
-		public List<Dictionary<string, string>> Stats {
-			get { lock (gate) return stats.Select(d => new Dictionary<string, string>(d)).ToList(); }
-		}
-
-		public void Stop() {
-			try { listener.Close(); } catch (Exception) { }
-		}
-
-		public void Dispose() {
-			Stop();
 		}
 
 		async Task Loop() {

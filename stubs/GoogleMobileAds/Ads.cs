@@ -28,7 +28,7 @@ namespace GoogleMobileAds.Api
 			if (filled) {
 				if (loaded != null) loaded(ad, EventArgs.Empty);
 			} else if (failed != null) {
-				failed(ad, new AdFailedToLoadEventArgs { Message = "No fill" });
+				failed(ad, new AdFailedToLoadEventArgs());
 			}
 		}
 	}
@@ -40,13 +40,10 @@ namespace GoogleMobileAds.Api
 
 	public class AdFailedToLoadEventArgs : EventArgs
 	{
-		public string Message { get; set; }
 	}
 
 	public class Reward : EventArgs
 	{
-		public string Type { get; set; }
-		public double Amount { get; set; }
 	}
 
 	// A banner shows itself when it has loaded.
@@ -141,7 +138,7 @@ namespace GoogleMobileAds.Api
 			if (loaded) {
 				loaded = false;
 				Host.Report("ads", "admob video");
-				if (OnAdRewarded != null) OnAdRewarded(this, new Reward { Type = "coins", Amount = 1 });
+				if (OnAdRewarded != null) OnAdRewarded(this, new Reward());
 			}
 		}
 

@@ -8,7 +8,6 @@ namespace UnityEngine.Purchasing
 	public interface IStoreListener
 	{
 		void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-		void OnInitializeFailed(InitializationFailureReason error);
 		PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
 		void OnPurchaseFailed(Product i, PurchaseFailureReason p);
 	}
@@ -32,33 +31,22 @@ namespace UnityEngine.Purchasing
 	public enum ProductType
 	{
 		Consumable,
-		NonConsumable,
-		Subscription
+		NonConsumable
 	}
 
 	public enum PurchaseProcessingResult
 	{
-		Complete,
-		Pending
+		Complete
 	}
 
 	public enum InitializationFailureReason
 	{
-		PurchasingUnavailable,
-		NoProductsAvailable,
-		AppNotKnown
 	}
 
 	public enum PurchaseFailureReason
 	{
-		PurchasingUnavailable,
-		ExistingPurchasePending,
 		ProductUnavailable,
-		SignatureInvalid,
-		UserCancelled,
-		PaymentDeclined,
-		DuplicateTransaction,
-		Unknown
+		PaymentDeclined
 	}
 
 	public class StandardPurchasingModule
@@ -82,21 +70,19 @@ namespace UnityEngine.Purchasing
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			products.Add(new ProductDefinition(id, type));
+			products.Add(new ProductDefinition(id));
 			return this;
 		}
 	}
 
 	public class ProductDefinition
 	{
-		internal ProductDefinition(string id, ProductType type)
+		internal ProductDefinition(string id)
 		{
 			this.id = id;
-			this.type = type;
 		}
 
 		public string id { get; private set; }
-		public ProductType type { get; private set; }
 	}
 
 	// The store knows no prices: a listed product is priced 0 USD and titled with its id.
@@ -196,7 +182,7 @@ namespace UnityEngine.Purchasing
 				Host.Report("billing", "purchase " + productId);
 				Product product = Array.Find(products.all, p => p.definition.id == productId);
 				if (product == null) {
-					listener.OnPurchaseFailed(new Product(new ProductDefinition(productId, ProductType.Consumable), false), PurchaseFailureReason.ProductUnavailable);
+					listener.OnPurchaseFailed(new Product(new ProductDefinition(productId), false), PurchaseFailureReason.ProductUnavailable);
 					return;
 				}
 				if (!approveNext) {

@@ -13,9 +13,7 @@ namespace UnityEngine.Purchasing.Security
 
 	public enum GooglePurchaseState
 	{
-		Purchased,
-		Cancelled,
-		Refunded
+		Purchased
 	}
 
 	public class GooglePlayReceipt : IPurchaseReceipt

@@ -43,17 +43,6 @@ namespace UnityEngine
 			return asset;
 		}
 
-		public static T Load<T>(string path) where T : Object
-		{
-			return Load(path) as T;
-		}
-
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			Object o = Load(path);
-			return systemTypeInstance.IsInstanceOfType(o) ? o : null;
-		}
-
 		public static void UnloadAsset(Object assetToUnload)
 		{
 		}
@@ -150,9 +139,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) => values[key] = value;
 		public static void SetFloat(string key, float value) => values[key] = value;
 		public static void SetString(string key, string value) => values[key] = value ?? string.Empty;
-		public static bool HasKey(string key) => values.ContainsKey(key);
-		public static void DeleteKey(string key) => values.Remove(key);
-		public static void DeleteAll() => values.Clear();
 	}
 
 	public class Texture : Object
@@ -180,13 +166,6 @@ namespace UnityEngine
 			h = height;
 		}
 
-		// Takes the size from PNG data; other data leaves the texture as it was.
-		public bool LoadImage(byte[] data) => ReadPng(data, out w, out h);
-
-		public void Apply()
-		{
-		}
-
 		// Width and height from the IHDR header that follows the 8-byte PNG signature.
 		internal static bool ReadPng(byte[] b, out int width, out int height)
 		{
@@ -203,32 +182,21 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot, name = ReferenceEquals(texture, null) ? string.Empty : texture.name };
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = ReferenceEquals(texture, null) ? string.Empty : texture.name };
 	}
 
 	public class TextAsset : Object
 	{
-		public TextAsset()
-		{
-		}
-
 		public TextAsset(string text)
 		{
 			this.text = text;
 		}
 
 		public string text { get; private set; } = string.Empty;
-		public byte[] bytes => Encoding.UTF8.GetBytes(text);
 	}
 
 	public class Material : Object
 	{
-		public Texture mainTexture;
 		public Vector2 mainTextureOffset;
 		public Vector2 mainTextureScale = Vector2.one;
 		public Color color = Color.white;
@@ -239,7 +207,6 @@ namespace UnityEngine
 
 		public Material(Material source)
 		{
-			mainTexture = source.mainTexture;
 			mainTextureOffset = source.mainTextureOffset;
 			mainTextureScale = source.mainTextureScale;
 			color = source.color;
@@ -256,25 +223,12 @@ namespace UnityEngine
 		{
 			mainTextureScale = scale;
 		}
-
-		public Vector2 GetTextureOffset(string propertyName) => mainTextureOffset;
-		public Vector2 GetTextureScale(string propertyName) => mainTextureScale;
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
 		Material shared, own;
-
-		public Material sharedMaterial
-		{
-			get { return shared; }
-			set
-			{
-				shared = value;
-				own = null;
-			}
-		}
 
 		// The first read gives this renderer its own copy of the shared material, as Unity does.
 		public Material material
@@ -290,7 +244,8 @@ namespace UnityEngine
 			}
 			set
 			{
-				sharedMaterial = value;
+				shared = value;
+				own = null;
 			}
 		}
 
@@ -308,12 +263,7 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text = string.Empty;
-		public Color color = Color.white;
-		public int fontSize;
-		public float characterSize = 1f;
 		public Font font;
-		public FontStyle fontStyle;
-		public TextAnchor anchor;
 	}
 
 	// Orthographic view along +z from the camera's position; Camera.main is the first one tagged "MainCamera".
@@ -321,33 +271,14 @@ namespace UnityEngine
 	{
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
-		public float fieldOfView = 60f;
-		public Color backgroundColor = Color.black;
-		public float depth;
 
 		public static Camera main => Runtime.Live(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.on && c.go.tag == "MainCamera");
 		public float aspect => (float)Screen.width / Screen.height;
-		public int pixelWidth => Screen.width;
-		public int pixelHeight => Screen.height;
 
 		public Vector3 ViewportToWorldPoint(Vector3 p)
 		{
 			Vector3 c = transform.position;
 			return new Vector3(c.x + (p.x * 2f - 1f) * orthographicSize * aspect, c.y + (p.y * 2f - 1f) * orthographicSize, c.z + p.z);
 		}
-
-		public Vector3 WorldToViewportPoint(Vector3 p)
-		{
-			Vector3 c = transform.position;
-			return new Vector3(((p.x - c.x) / (orthographicSize * aspect) + 1f) / 2f, ((p.y - c.y) / orthographicSize + 1f) / 2f, p.z - c.z);
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 v = WorldToViewportPoint(p);
-			return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
 	}
 }

@@ -10,16 +10,13 @@ namespace UnityEngine
 		{
 			this.name = name;
 		}
-
-		public float length { get; set; }
 	}
 
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
-		public bool loop, mute;
+		public bool loop;
 		// Plays at the start of the first frame after the object wakes, if nothing played it before.
 		public bool playOnAwake = true;
 
@@ -34,26 +31,6 @@ namespace UnityEngine
 		public void Stop()
 		{
 			isPlaying = false;
-		}
-
-		public void Pause()
-		{
-			isPlaying = false;
-		}
-
-		public void PlayOneShot(AudioClip clip)
-		{
-			Played(clip, volume);
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
-		{
-			Played(clip, volume * volumeScale);
-		}
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
-		{
-			Played(clip, 1f);
 		}
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)

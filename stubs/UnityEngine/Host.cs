@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace UnityEngine
 {
-	// One GUI call of a frame: Kind is "texture", "label", "button" or "box"; Owner is the behaviour's type name.
+	// One GUI call of a frame: Kind is "texture", "label" or "button"; Owner is the behaviour's type name.
 	public class GuiRecord
 	{
 		public string Kind;

@@ -50,7 +50,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) => !Dead(o);
 		public override bool Equals(object other) => other == null ? destroyed : other is Object && this == (Object)other;
 		public override int GetHashCode() => id;
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		internal virtual Object Copy()
@@ -65,38 +64,14 @@ namespace UnityEngine
 			Runtime.Destroy(obj, 0f);
 		}
 
-		public static void Destroy(Object obj, float t)
-		{
-			Runtime.Destroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			Runtime.DestroyNow(obj, true);
-		}
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			Runtime.Keep(target);
 		}
 
-		public static Object Instantiate(Object original) => Runtime.Instantiate(original, null, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Runtime.Instantiate(original, null, position, rotation);
-		public static Object Instantiate(Object original, Transform parent) => Runtime.Instantiate(original, parent, null, null);
-
-		public static T Instantiate<T>(T original) where T : Object
-		{
-			return (T)Runtime.Instantiate(original, null, null, null);
-		}
-
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{
 			return (T)Runtime.Instantiate(original, null, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Runtime.Instantiate(original, parent, null, null);
 		}
 
 		public static Object FindObjectOfType(Type type) => Runtime.Live(type).FirstOrDefault();
@@ -118,22 +93,9 @@ namespace UnityEngine
 		internal bool isAsset, pending, kept, active = true;
 
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name) : this(name, true)
 		{
-		}
-
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components)
-			{
-				AddComponent(t);
-			}
 		}
 
 		internal GameObject(string name, bool withTransform)
@@ -148,7 +110,6 @@ namespace UnityEngine
 			}
 		}
 
-		public GameObject gameObject => this;
 		public Transform transform => (Transform)components[0];
 		public bool activeSelf => active;
 
@@ -175,46 +136,8 @@ namespace UnityEngine
 			}
 		}
 
-		public bool CompareTag(string t) => tag == t;
 		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c));
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-		public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c)).ToArray();
-
-		IEnumerable<Component> Below(bool includeInactive)
-		{
-			if (!includeInactive && !activeInHierarchy)
-			{
-				yield break;
-			}
-			foreach (Component c in components)
-			{
-				yield return c;
-			}
-			foreach (Transform t in transform.children.ToArray())
-			{
-				foreach (Component c in t.go.Below(includeInactive))
-				{
-					yield return c;
-				}
-			}
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive = false) => Below(includeInactive).OfType<T>().FirstOrDefault();
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Below(includeInactive).OfType<T>().ToArray();
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; !ReferenceEquals(t, null); t = t.parentT)
-			{
-				T found = t.go.GetComponent<T>();
-				if (found != null)
-				{
-					return found;
-				}
-			}
-			return default(T);
-		}
 
 		public T AddComponent<T>() where T : Component
 		{
@@ -223,8 +146,6 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type) => Runtime.AddComponent(this, type);
 		static IEnumerable<GameObject> Active() => Runtime.objects.ToArray().Where(g => !g.isAsset && g.activeInHierarchy);
-		public static GameObject Find(string name) => Active().FirstOrDefault(g => g.objName == name);
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 		public static GameObject FindGameObjectWithTag(string tag) => Active().FirstOrDefault(g => g.tag == tag);
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Active().Where(g => g.tag == tag).ToArray();
 	}
@@ -242,13 +163,7 @@ namespace UnityEngine
 			set { go.tag = value; }
 		}
 
-		public bool CompareTag(string t) => go.tag == t;
-		public Component GetComponent(Type type) => ReferenceEquals(go, null) ? null : go.GetComponent(type);
 		public T GetComponent<T>() => ReferenceEquals(go, null) ? default(T) : go.GetComponent<T>();
-		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 
 		// Fixes engine-held state of a copy made by Instantiate; remap maps references into the clone.
 		internal virtual void Cloned(Func<object, object> remap)
@@ -272,8 +187,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled => on && !ReferenceEquals(go, null) && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -292,19 +205,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine);
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null)
-			{
-				routine.done = true;
-			}
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Runtime.StopCoroutines(this, routine);
-		}
-
 		public void StopAllCoroutines()
 		{
 			Runtime.StopCoroutines(this, null);
@@ -319,27 +219,9 @@ namespace UnityEngine
 		{
 			Runtime.Invoke(this, methodName, time, repeatRate);
 		}
-
-		public void CancelInvoke()
-		{
-			Runtime.CancelInvoke(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			Runtime.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking() => Runtime.IsInvoking(this, null);
-		public bool IsInvoking(string methodName) => Runtime.IsInvoking(this, methodName);
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentT;
 		internal List<Transform> children = new List<Transform>();
@@ -355,8 +237,6 @@ namespace UnityEngine
 		}
 
 		public Transform root => ReferenceEquals(parentT, null) ? this : parentT.root;
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 
 		public Vector3 position
 		{
@@ -374,12 +254,6 @@ namespace UnityEngine
 		{
 			get { return rotation.eulerAngles; }
 			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles
-		{
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 lossyScale => ReferenceEquals(parentT, null) ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
@@ -424,91 +298,15 @@ namespace UnityEngine
 				Runtime.ActiveChanged(go, !was);
 			}
 		}
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; !ReferenceEquals(t, null); t = t.parentT)
-			{
-				if (ReferenceEquals(t, p))
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			position += rotation * translation;
-		}
-
-		public void Translate(float x, float y, float z)
-		{
-			Translate(new Vector3(x, y, z));
-		}
-
-		public void Rotate(Vector3 eulers)
-		{
-			localRotation = localRotation * Quaternion.Euler(eulers);
-		}
-
-		public void Rotate(float x, float y, float z)
-		{
-			Rotate(new Vector3(x, y, z));
-		}
-
-		// A direct child by name, or a path of names separated by '/'.
-		public Transform Find(string n)
-		{
-			Transform t = this;
-			foreach (string part in n.Split('/'))
-			{
-				t = t.children.FirstOrDefault(c => c.go.objName == part);
-				if (ReferenceEquals(t, null))
-				{
-					return null;
-				}
-			}
-			return t;
-		}
-
-		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 	}
 
 	public class RectTransform : Transform
 	{
-		public Vector2 anchoredPosition, sizeDelta, anchorMin, anchorMax, pivot = new Vector2(0.5f, 0.5f);
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute
 	{
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute
-	{
-	}
-
-	public sealed class HeaderAttribute : Attribute
-	{
-		public HeaderAttribute(string header)
-		{
-		}
-	}
-
-	public sealed class TooltipAttribute : Attribute
-	{
-		public TooltipAttribute(string tooltip)
-		{
-		}
-	}
-
-	public sealed class RangeAttribute : Attribute
-	{
-		public RangeAttribute(float min, float max)
-		{
-		}
 	}
 
 	// AddComponent adds the named components first when they are missing, as Unity does.

@@ -44,51 +44,31 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public bool allowSceneActivation { get; set; } = true;
-		public float progress => isDone ? 1f : 0f;
 	}
 
 	public static class Time
 	{
 		public static float deltaTime => Host.FrameStep * Runtime.timeScale;
 		public static float smoothDeltaTime => deltaTime;
-		public static float unscaledDeltaTime => Host.FrameStep;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float time => (float)Runtime.time;
 		public static float fixedTime => (float)Runtime.time;
-		public static float unscaledTime => (float)Runtime.unscaledTime;
-		public static float realtimeSinceStartup => (float)Runtime.unscaledTime;
 
 		public static float timeScale
 		{
 			get { return Runtime.timeScale; }
 			set { Runtime.timeScale = value; }
 		}
-
-		public static int frameCount => Runtime.frameCount;
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
-		Escape = 27,
-		Space = 32,
-		UpArrow = 273,
-		DownArrow = 274,
-		RightArrow = 275,
-		LeftArrow = 276,
-		Menu = 319
+		Escape = 27
 	}
 
 	public static class Input
 	{
 		// True during the frame after Host.PressKey.
 		public static bool GetKeyDown(KeyCode key) => Runtime.keys.Contains(key);
-		public static bool GetKey(KeyCode key) => Runtime.keys.Contains(key);
-		public static bool anyKeyDown => Runtime.keys.Count > 0;
 	}
 
 	public static class SleepTimeout
@@ -103,19 +83,14 @@ namespace UnityEngine
 
 		public static int width => w;
 		public static int height => h;
-		public static float dpi => 160f;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 	}
 
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
 		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13,
 		WP8Player = 20
 	}
 
@@ -128,12 +103,7 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform => platformSetting;
 		public static string bundleIdentifier => bundle;
-		public static string identifier => bundle;
-		public static bool isPlaying => true;
-		public static bool isEditor => false;
-		public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer || platform == RuntimePlatform.WP8Player;
 		public static int targetFrameRate { get; set; } = -1;
-		public static string loadedLevelName => Runtime.scene;
 
 		public static void OpenURL(string url)
 		{
@@ -170,21 +140,6 @@ namespace UnityEngine
 			Host.Report("log", message == null ? "Null" : message.ToString());
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Log(message);
-		}
-
-		public static void LogFormat(string format, params object[] args)
-		{
-			Log(string.Format(format, args));
-		}
-
-		public static void LogWarning(object message)
-		{
-			Log(message);
-		}
-
 		public static void LogError(object message)
 		{
 			Log(message);
@@ -199,19 +154,11 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name { get; internal set; }
-	}
-
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName)
 		{
 			Runtime.RequestLoad(sceneName, null);
 		}
-
-		public static AsyncOperation LoadSceneAsync(string sceneName) => Application.LoadLevelAsync(sceneName);
-		public static Scene GetActiveScene() => new Scene { name = Runtime.scene };
 	}
 }

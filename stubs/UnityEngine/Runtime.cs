@@ -383,7 +383,6 @@ namespace UnityEngine
 				}
 				guiOwner = mb.GetType().Name;
 				GUI.depth = mb.guiDepth;
-				GUI.color = Color.white;
 				GUI.enabled = true;
 				Call(mb, "OnGUI");
 				mb.guiDepth = GUI.depth;
@@ -497,13 +496,6 @@ namespace UnityEngine
 		{
 			invokes.Add(new Invocation { owner = owner, name = name, due = time + delay, repeat = repeat });
 		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string name)
-		{
-			invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (name == null || i.name == name));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string name) => invokes.Any(i => ReferenceEquals(i.owner, owner) && (name == null || i.name == name));
 
 		static void RunInvokes()
 		{
@@ -737,7 +729,6 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(src.objName, false);
 			go.tag = src.tag;
-			go.layer = src.layer;
 			go.active = src.active;
 			map[src] = go;
 			foreach (Component c in src.components)

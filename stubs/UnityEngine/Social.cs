@@ -5,13 +5,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IUserProfile
-	{
-		string userName { get; }
-		string id { get; }
-	}
-
-	public interface ILocalUser : IUserProfile
+	public interface ILocalUser
 	{
 		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
@@ -25,8 +19,6 @@ namespace UnityEngine
 		internal class LocalUser : ILocalUser
 		{
 			public bool authenticated { get; private set; }
-			public string userName => authenticated ? "Player" : string.Empty;
-			public string id => authenticated ? "local" : "0";
 
 			public void Authenticate(Action<bool> callback)
 			{

@@ -16,16 +16,6 @@ namespace UnityEngine.Events
 			calls.Add(call);
 		}
 
-		public void RemoveListener(UnityAction call)
-		{
-			calls.Remove(call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			calls.Clear();
-		}
-
 		public void Invoke()
 		{
 			foreach (UnityAction call in calls.ToArray())
@@ -68,8 +58,5 @@ namespace UnityEngine.UI
 	public class Image : Behaviour
 	{
 		public Sprite sprite;
-		public Color color = Color.white;
-		public float fillAmount = 1f;
-		public bool preserveAspect;
 	}
 }

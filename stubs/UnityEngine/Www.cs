@@ -81,9 +81,6 @@ namespace UnityEngine
 		}
 
 		public override bool keepWaiting => false;
-		public bool isDone => true;
-		public float progress => 1f;
-		public byte[] bytes => data;
 		public string text => Encoding.UTF8.GetString(data);
 
 		// A texture of the PNG's size, or null when the answer is no PNG.
