@@ -2,15 +2,14 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Keeps fruit and score popups that left the board hidden; GameManager.GetScoreText reuses the
-/// popups instead of instantiating new ones. One per scene; getInstance makes it when the scene
-/// has none.
+/// Hides fruit and score popups that left the board, and keeps the popups so that
+/// GameManager.GetScoreText reuses them instead of instantiating new ones. One per scene;
+/// getInstance makes it when the scene has none.
 /// </summary>
 public class PoolManager : MonoBehaviour
 {
 	private static PoolManager instance = null;
 
-	private List<Fruit> fruits = new List<Fruit>();
 	private List<ScoreText> scoreTexts = new List<ScoreText>();
 
 	void Awake()
@@ -21,9 +20,6 @@ public class PoolManager : MonoBehaviour
 	public void cacheFruit(Fruit fruit)
 	{
 		fruit.gameObject.SetActive(false);
-		if (!fruits.Contains(fruit)) {
-			fruits.Add(fruit);
-		}
 	}
 
 	public void CacheScoreText(ScoreText scoreText)

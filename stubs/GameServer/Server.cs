@@ -4,7 +4,7 @@
 //                     ac=load: the list, one line per entry, best score first (more stars first on a tie):
 //                       "rank<TAB>name<TAB>score<TAB>stars<TAB>level\n"  (rank from 1; name "Player N", N = order
 //                       of the token's first save); no entries: empty answer
-//   stats.php         hash = MD5(level:score:lb:hashkey) -> "ok" (fields kept)
+//   stats.php         hash = MD5(level:score:lb:hashkey) -> "ok"
 //   save.php          hash = MD5(token + secret + data + time + platform) -> "ok" (data and stars stored per token)
 //   load.php          hash = MD5(token + secret + time); no save (or a bad hash): "no",
 //                     else "<base64 of data> <MD5(base64 + secret + time)> <stars>"
@@ -41,7 +41,6 @@ namespace GameServer
 		readonly object gate = new object();
 		readonly Dictionary<string, Entry> scores = new Dictionary<string, Entry>();
 		readonly Dictionary<string, string[]> saves = new Dictionary<string, string[]>();
-		readonly List<Dictionary<string, string>> stats = new List<Dictionary<string, string>>();
 		static readonly byte[] icon = MakePng(64, 64);
 
 		public static Server Start(int port, string adConfig = null, string secret = null, string hashKey = null) {
@@ -149,7 +148,6 @@ namespace GameServer
 
 		string PostStats(Dictionary<string, string> f) {
 			if (!Same(Get(f, "hash"), Md5(Get(f, "level") + ":" + Get(f, "score") + ":" + Get(f, "lb") + ":" + HashKey))) return "bad hash";
-			stats.Add(f);
 			return "ok";
 		}
 
