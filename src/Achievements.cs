@@ -438,13 +438,15 @@ public class Achievements : MonoBehaviour
         {
             this.OnGotAchievement("ScoreLegend");
         }
-        // At the goal, the unlock writes 100 to "Ach-GhostBuster", which replaces the raw count.
-        // Below the goal, the raw count and its percentage are saved.
+        // At the goal, the unlock writes 100 to "Ach-GhostBuster"; the raw count is put back, so
+        // the next launch still reads the goal reached. Below the goal, the raw count and its
+        // percentage are saved.
         if (LevelGhostBustCount >= GhostBustGoal)
         {
             if( GetAchivementStatus("GhostBuster") < 100f)
             {
                 this.OnGotAchievement("GhostBuster");
+                PlayerPrefs.SetFloat("Ach-GhostBuster", LevelGhostBustCount);
             }
         }
         else
@@ -458,6 +460,7 @@ public class Achievements : MonoBehaviour
             if (GetAchivementStatus("IceSmasher") < 100f)
             {
                 this.OnGotAchievement("IceSmasher");
+                PlayerPrefs.SetFloat("Ach-IceSmasher", LevelAngryIceCrashCount);
             }
         }
         else

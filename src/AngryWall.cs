@@ -58,6 +58,7 @@ public class AngryWall : MonoBehaviour {
 			pauseFrames-=1;
 			return;
 		}
+		int lastFrame = Mathf.FloorToInt (index);
 		index += Time.smoothDeltaTime * framesPerSecond;
 
 		if (index > 55) {
@@ -82,7 +83,7 @@ public class AngryWall : MonoBehaviour {
 				if (index > 44)
 					index = 33;
 			} else {
-				if (Mathf.FloorToInt (index) == 45) {
+				if (Mathf.FloorToInt (index) == 45 && lastFrame != 45) {
 					manager.OnWallHeal ();
 				}
 			}

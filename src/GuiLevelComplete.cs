@@ -59,9 +59,9 @@ public class GuiLevelComplete : MonoBehaviour {
 	void Start () 
 	{
 		Board = Resources.Load ("GamePlay/LevelCompletedBoard") as Texture;
-		// Height is scaled so the board covers 65% of screen height after the width/height pair is
-		// applied; the next line derives width from it to keep the aspect ratio.
-		boardHeight = (Board.width*(Screen.height*0.65f))/Board.height;
+		// The board covers 65% of screen height; the next line derives width from it to keep the
+		// aspect ratio.
+		boardHeight = Screen.height*0.65f;
 		boardWidth = Board.width*boardHeight/Board.height;
 		boardLeft = (Screen.width - boardWidth)/2;
 
@@ -87,8 +87,10 @@ public class GuiLevelComplete : MonoBehaviour {
 	void Update()
 	{
 		if ( Application.platform == RuntimePlatform.Android || RuntimePlatform.WP8Player == Application.platform ) {
-			if( Input.GetKeyDown(KeyCode.Escape) )
+			// Like the continue button: only once the sign has dropped, after the result is saved.
+			if( Input.GetKeyDown(KeyCode.Escape) && yPositionContinue == 0 && !continueClicked )
 			{
+				continueClicked = true;
 				StartCoroutine( LoadLevelMap() );
 			}
 		}

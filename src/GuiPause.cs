@@ -25,7 +25,7 @@ public class GuiPause : MonoBehaviour {
 	void Update () {
         if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WP8Player)
         {
-            if (Input.GetKeyDown(KeyCode.Escape))
+            if (manager.GameStatus == GameManager.GameStatusList.Paused && Input.GetKeyDown(KeyCode.Escape))
             {
                 StartCoroutine(onExitClick());
             }

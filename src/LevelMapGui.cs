@@ -275,7 +275,8 @@ public class LevelMapGui : MonoBehaviour{
                 ScaleMode.ScaleToFit, true);
             
             if(GUI.Button(rect, " ", ClearButton)) {
-                if(!isLocked) {
+                // Chapters 2 and 3 draw the arrow during a flip too, where a tap is ignored.
+                if(!isLocked && slideDirection == 0) {
                     SoundManager.current.PlaySwishSound();
                     StartCoroutine(this.NextPage());
                 }

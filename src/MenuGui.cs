@@ -125,6 +125,10 @@ public class MenuGui : MonoBehaviour
 					this.NewGameIcon.sprite= MyAdRotator.current.NewGameIcon;	
 					this.NewGameIcon.gameObject.SetActive(true);
 				}			
+				else
+				{
+					this.NewGameIcon.gameObject.SetActive(false);
+				}
 			}
 		}
 		

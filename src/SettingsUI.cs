@@ -33,8 +33,7 @@ public class SettingsUI : MonoBehaviour {
 	void Update(){
 		if (ConfirmWindow.activeInHierarchy) {
 			if (Input.GetKeyDown (KeyCode.Escape)) {
-				SoundManager.current.PlayClickSound ();
-				ConfirmWindow.SetActive (false);
+				CloseConfirm ();
 			}
 		} else {
 			if (Input.GetKeyDown (KeyCode.Escape)) {

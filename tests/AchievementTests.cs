@@ -97,7 +97,7 @@ public class AchievementTests
 	[Fact]
 	public void PieceCountersUnlockInALevelOrAcrossCompletedLevels()
 	{
-		Play.Start(new Dictionary<string, object> { { "Ach-GhostBuster", 198f } });
+		Play.Start(new Dictionary<string, object> { { "Ach-GhostBuster", 198f }, { "Ach-IceSmasher", 499f } });
 		Achievements achievements = Achievements.getInstance();
 		// Five rubies in one level; a new level starts the count again.
 		for (int i = 0; i < 4; i++) {
@@ -117,7 +117,14 @@ public class AchievementTests
 		Assert.Equal(199f, PlayerPrefs.GetFloat("Ach-GhostBuster"));
 		Assert.Equal(99.5f, achievements.GetAchivementStatus("GhostBuster"));
 		achievements.OnGhostBust();
+		achievements.OnIceCrash(true);
 		achievements.OnLevelCompleted(1, 0, 1, 1, -1);
 		Assert.Equal(100f, achievements.GetAchivementStatus("GhostBuster"));
+		Assert.Equal(100f, achievements.GetAchivementStatus("IceSmasher"));
+
+		// Both stay unlocked at the next launch.
+		Play.Start(new Dictionary<string, object> { { "Ach-GhostBuster", PlayerPrefs.GetFloat("Ach-GhostBuster") }, { "Ach-IceSmasher", PlayerPrefs.GetFloat("Ach-IceSmasher") } });
+		Assert.Equal(100f, Achievements.getInstance().GetAchivementStatus("GhostBuster"));
+		Assert.Equal(100f, Achievements.getInstance().GetAchivementStatus("IceSmasher"));
 	}
 }

@@ -69,6 +69,7 @@ public class AdTests : IDisposable
 		Play.Wait(6);
 		rotator.ShowInterstitials(true);
 		Assert.Equal(new[] { "ads facebook banner", "ads facebook interstitial" }, Shown());
+		Assert.True(Play.Reported("log AdRotator Event:facebook-interstitial-yes"));
 
 		Play.Wait(6);
 		Assert.True(rotator.IsInterstitialsLoaded());
@@ -122,6 +123,15 @@ public class AdTests : IDisposable
 		Play.Wait(11);
 		rotator.ShowInterstitials(false);
 		Assert.Equal(new[] { "ads facebook interstitial" }, Shown());
+	}
+
+	[Fact]
+	public void AdmobVideoIsShownWhenFirstInTheList()
+	{
+		MyAdRotator rotator = Start("vcfg-ad-ch");
+		Play.Wait(5);
+		rotator.ShowVideoAd(true);
+		Assert.Equal(new[] { "ads admob video" }, Shown());
 	}
 
 	[Fact]

@@ -41,7 +41,7 @@ public class LevelTests
 	/// clears level 1's glass with the glass pieces' own hits, and waits for the complete board
 	/// to count up and drop its continue sign.
 	/// </summary>
-	internal static void Complete(GameManager game, int score, int movesLeft)
+	internal static void Complete(GameManager game, int score, int movesLeft, float seconds = 12)
 	{
 		game.getLevel().score = score;
 		game.getLevel().moves = movesLeft;
@@ -50,7 +50,7 @@ public class LevelTests
 				glass.onHit();
 			}
 		}
-		Play.Wait(12);
+		Play.Wait(seconds);
 		Assert.Equal(GameManager.GameStatusList.LevelComplete, game.GameStatus);
 	}
 
@@ -303,12 +303,17 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void CompletingLevel160ContinuesToTheChapters()
+	public void CompletingLevel160ContinuesToTheChaptersWithTheBackKeyOnceTheResultIsSaved()
 	{
 		GameManager game = Open(160, new Dictionary<string, object> { { "levels", 160 } });
 		TapToPlay();
-		Complete(game, 3000, 0);
-		Play.TapButton("GuiLevelComplete", 0);
+		Complete(game, 3000, 0, 2);
+		Assert.Equal(string.Empty, PlayerPrefs.GetString("level-160"));
+		Play.Key(KeyCode.Escape);
+		Play.Wait(10);
+		Assert.Equal("LevelGame", Host.CurrentScene);
+		Assert.StartsWith("3000,", PlayerPrefs.GetString("level-160"));
+		Play.Key(KeyCode.Escape);
 		Play.Wait(1);
 		Assert.Equal("Chapters", Host.CurrentScene);
 	}

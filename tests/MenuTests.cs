@@ -122,6 +122,18 @@ public class MenuTests
 			Play.Go("Chapters");
 			Play.Go("Menu");
 			Assert.DoesNotContain("NewGame", Host.ActiveButtons());
+
+			// Another game's icon shows; back to the tapped game, it hides again.
+			string tapped = Play.Server.AdConfig;
+			Play.Server.AdConfig = "bcfg-am ngi-" + Base64("http://promo.example/third/icon.png") + " ngl-" + Base64("market://details?id=third.game")
+				+ " ngt-" + Base64("Third Game") + " ngc-" + Base64("third");
+			MyAdRotator.current.LoadConfiguration();
+			Play.Wait(1.5f);
+			Assert.Contains("NewGame", Host.ActiveButtons());
+			Play.Server.AdConfig = tapped;
+			MyAdRotator.current.LoadConfiguration();
+			Play.Wait(1.5f);
+			Assert.DoesNotContain("NewGame", Host.ActiveButtons());
 		} finally {
 			Play.Server.AdConfig = GameServer.Server.DefaultAdConfig;
 		}

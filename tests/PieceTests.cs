@@ -159,7 +159,7 @@ public class PieceTests
 		Play.Wait(2);
 		Assert.Equal(2, wall.health);
 		Assert.Equal(2, stone.health);
-		Assert.True(Play.Reported("sound wall-heal"));
+		Assert.Single(Play.Reports, r => r.StartsWith("sound wall-heal"));
 		Play.Reports.Clear();
 		Play.Wait(2);
 		Assert.Equal(3, stone.health);

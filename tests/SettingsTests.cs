@@ -145,8 +145,8 @@ public class SettingsTests
 	{
 		OpenSettings(Progress());
 		Play.Press("SaveGame");
-		Play.Press("ConfirmClose");
-		Host.Step();
+		// The back key closes the answer as its close button does: the next question has its buttons.
+		Play.Key(KeyCode.Escape);
 
 		// More stars here than in the save.
 		LevelFactory.SaveLevelResult(new AssemblyCSharp.LevelResult { levelNumber = 3, score = 100, stars = 1, seconds = 9 }, true);

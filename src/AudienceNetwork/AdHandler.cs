@@ -15,14 +15,20 @@ namespace AudienceNetwork
 
 		public void executeOnMainThread(Action action)
 		{
-			executeOnMainThreadQueue.Enqueue(action);
+			lock (executeOnMainThreadQueue) {
+				executeOnMainThreadQueue.Enqueue(action);
+			}
 		}
 
 		private void Update()
 		{
 			// Execute the closures from main thread
 			while (executeOnMainThreadQueue.Count > 0) {
-				executeOnMainThreadQueue.Dequeue()();
+				Action action;
+				lock (executeOnMainThreadQueue) {
+					action = executeOnMainThreadQueue.Dequeue();
+				}
+				action();
 			}
 		}
 

@@ -100,6 +100,11 @@ namespace GoogleMobileAds.Api
 				Host.Report("ads", "admob interstitial");
 			}
 		}
+
+		public void Destroy()
+		{
+			loaded = false;
+		}
 	}
 
 	public class RewardBasedVideoAd

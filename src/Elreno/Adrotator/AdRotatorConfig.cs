@@ -123,6 +123,7 @@ namespace Elreno.Adrotator
                     // failed request falls back to the last successful response of this session.
                     PlayerPrefs.SetString("adrotator", configuration);
                 }
+                www.Dispose();
             }
 
             // Flags are plain substring tests on the whole response, so "refresh1" also matches

@@ -106,9 +106,12 @@ namespace Elreno.Adrotator
 
 		public void RequestInterstitial()
 		{
-			// A loaded interstitial is kept. Otherwise a new InterstitialAd replaces the previous
-			// reference on every request.
+			// A loaded interstitial is kept. Otherwise the previous one is destroyed and a new
+			// InterstitialAd replaces it on every request.
 			if (IsInterstitialReady()) return;
+			if (this.interstitial != null) {
+				this.interstitial.Destroy();
+			}
 
 			// Initialize an InterstitialAd.
 			this.interstitial = new InterstitialAd(AdRotatorAdSettings.Admob_Android_Interstitial_Id);
@@ -195,7 +198,7 @@ namespace Elreno.Adrotator
 			if (!isEnabled) {
 				return false;
 			}
-			return false;
+			return true;
 		}
 
 		private AdPosition GetPosition()

@@ -147,6 +147,7 @@ namespace Elreno.Adrotator
 
 			// Set delegates to get notified on changes or when the user interacts with the ad.
 			interstitialAd.InterstitialAdDidLoad = (delegate() {
+				MyAdRotator.current.OnAdEvent ("facebook-interstitial-yes");
 				this.InterstitialLoaded = true;});
 			interstitialAd.InterstitialAdDidFailWithError = (delegate(string error) {
 				MyAdRotator.current.OnAdEvent ("facebook-interstitial-no");

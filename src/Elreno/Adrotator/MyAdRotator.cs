@@ -88,13 +88,15 @@ namespace Elreno.Adrotator
 
             // Promoted-game fields are only replaced when the icon downloads, so the four fields
             // stay consistent with each other.
-            if (string.IsNullOrEmpty(www.error) && www.texture != null)
+            Texture2D texture = string.IsNullOrEmpty(www.error) ? www.texture : null;
+            if (texture != null)
             {
-                NewGameIcon = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+                NewGameIcon = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                 NewGameTitle = title;
                 NewGameURL = link;
                 NewGameCode = code;
             }
+            www.Dispose();
 
             yield return null;
         }
