@@ -38,8 +38,8 @@ public class LevelTests
 
 	/// <summary>
 	/// Ends the level as the swap engine would leave it (score and moves left set on the level),
-	/// clears level 1's glass with the glass pieces' own hits, and waits for the complete board
-	/// to count up and drop its continue sign.
+	/// clears level 1's glass with the glass pieces' own hits, and waits the given seconds: by
+	/// default until the complete board has counted up and dropped its continue sign.
 	/// </summary>
 	internal static void Complete(GameManager game, int score, int movesLeft, float seconds = 12)
 	{
