@@ -310,8 +310,8 @@ public class LevelMapGui : MonoBehaviour{
         }
 
         // xPosition moves by time rather than by frame, so flips take the same time at any frame
-        // rate; OnGUI runs more than once a frame, so this line runs more than once too.
-        if(slideDirection != 0) {
+        // rate; OnGUI runs more than once a frame, so it moves only on the repaint pass.
+        if(slideDirection != 0 && Event.current.type == EventType.Repaint) {
             xPosition = xPosition + flipSpeed * Time.deltaTime * slideDirection;
         }
         

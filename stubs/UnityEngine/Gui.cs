@@ -52,6 +52,18 @@ namespace UnityEngine
 		}
 	}
 
+	public enum EventType
+	{
+		Repaint
+	}
+
+	// The host runs OnGUI once a frame, so that one pass is the frame's repaint.
+	public class Event
+	{
+		public static Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
+
 	public static class GUI
 	{
 		// Set by OnGUI; behaviours with lower depth get OnGUI (and the tap) first next frame.
