@@ -290,7 +290,7 @@ public class Achievements : MonoBehaviour
         else {
 
             GameObject prefab = Resources.Load("Prefabs/Achivements") as GameObject;
-            GameObject achivementObject = (GameObject)Instantiate(prefab, this.transform.position, Quaternion.identity);
+            GameObject achivementObject = Instantiate(prefab, this.transform.position, Quaternion.identity);
             GuiAchivements AchivemenetGui = achivementObject.GetComponent<GuiAchivements>();
             AchivemenetGui.parentMenu = parentMenu;
             parentMenu.IsActive = false;

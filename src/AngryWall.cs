@@ -32,11 +32,11 @@ public class AngryWall : MonoBehaviour {
 			transform.position.y,
 			0.8f
 		);
-		GameObject effect = (GameObject) Instantiate(DestroyEffect, effectPos, Quaternion.identity);
+		GameObject effect = Instantiate(DestroyEffect, effectPos, Quaternion.identity);
 		effect.SetActive(false);
 		DestroyEffectAnim = effect.GetComponent<UVAnimation>();
 		DestroyEffectAnim.Paused = true;
-		effect = (GameObject) Instantiate(DustEffect, effectPos, Quaternion.identity);
+		effect = Instantiate(DustEffect, effectPos, Quaternion.identity);
 		effect.SetActive(false);
 		DustEffectAnim = effect.GetComponent<UVAnimation>();
 		DustEffectAnim.Cached = true;
@@ -116,7 +116,7 @@ public class AngryWall : MonoBehaviour {
 		if (health == 0) {
 			manager.getLevel().setLevelMapItemAtLocation(column, row, 1);
 			DestroyEffectAnim.Play();
-			Destroy((GameObject) DustEffectAnim.gameObject);
+			Destroy(DustEffectAnim.gameObject);
 			Destroy(gameObject);
 		}
 

@@ -92,13 +92,13 @@ public class BlackGhost : MonoBehaviour
 			{
 				if (DropGhost)
 				{
-					GameObject ghostObject = (GameObject)Instantiate(GhostPrefab, new Vector3(lastPosX, lastPosY, 0.6f), Quaternion.identity);
+					GameObject ghostObject = Instantiate(GhostPrefab, new Vector3(lastPosX, lastPosY, 0.6f), Quaternion.identity);
 					
 					Ghost curGhost = ghostObject.GetComponent<Ghost>();
 					curGhost.column = lastPosX;
 					curGhost.row = lastPosY;
 				} else {
-					GameObject pumpkinObject = (GameObject)Instantiate(PumpkinPrefab, new Vector3(lastPosX, lastPosY, 1), Quaternion.identity);
+					GameObject pumpkinObject = Instantiate(PumpkinPrefab, new Vector3(lastPosX, lastPosY, 1), Quaternion.identity);
 					Pumpkin pumpkin = pumpkinObject.GetComponent<Pumpkin>();
 					pumpkin.column = lastPosX;
 					pumpkin.row = lastPosY;

@@ -26,25 +26,25 @@ public class Brick : MonoBehaviour {
 			0.8f
 		);
 		if (FirstHitEffect) {
-			GameObject effect = (GameObject) Instantiate(FirstHitEffect, effectPos, Quaternion.identity);
+			GameObject effect = Instantiate(FirstHitEffect, effectPos, Quaternion.identity);
 			effect.SetActive(false);
 			FirstHitAnimation = effect.GetComponent<UVAnimation>();
 			FirstHitAnimation.Paused = true;
 		}
 		if (SecondHitEffect) {
-			GameObject effect = (GameObject) Instantiate(SecondHitEffect, effectPos, Quaternion.identity);
+			GameObject effect = Instantiate(SecondHitEffect, effectPos, Quaternion.identity);
 			effect.SetActive(false);
 			SecondHitAnimation = effect.GetComponent<UVAnimation>();
 			SecondHitAnimation.Paused = true;
 		}
 		if (ThirdHitEffect) {
-			GameObject effect = (GameObject) Instantiate(ThirdHitEffect, effectPos, Quaternion.identity);
+			GameObject effect = Instantiate(ThirdHitEffect, effectPos, Quaternion.identity);
 			effect.SetActive(false);
 			ThirdHitAnimation = effect.GetComponent<UVAnimation>();
 			ThirdHitAnimation.Paused = true;
 		}
 		if (DestroyEffect) {
-			GameObject effect = (GameObject) Instantiate(DestroyEffect, effectPos, Quaternion.identity);
+			GameObject effect = Instantiate(DestroyEffect, effectPos, Quaternion.identity);
 			effect.SetActive(false);
 			DestroyEffectAnimation = effect.GetComponent<UVAnimation>();
 			DestroyEffectAnimation.Paused = true;

@@ -62,7 +62,7 @@ public class GameManager : MonoBehaviour
 	void Start ()
 	{
 		BuildBoard();
-		header = ((GameObject)Instantiate(HeaderPrefab, Vector3.zero, Quaternion.identity)).GetComponent<GamePlayHeader>();
+		header = Instantiate(HeaderPrefab, Vector3.zero, Quaternion.identity).GetComponent<GamePlayHeader>();
 		SessionManager.current.GamePlays++;
 		Achievements.getInstance().OnLevelLoad();
 		StartCoroutine(ShowStartBoards());
@@ -78,11 +78,11 @@ public class GameManager : MonoBehaviour
 			Instantiate(NoLivesPrefab, Vector3.zero, Quaternion.identity);
 			yield break;
 		}
-		GameObject board = (GameObject)Instantiate(ObjectivesPrefab, Vector3.zero, Quaternion.identity);
+		GameObject board = Instantiate(ObjectivesPrefab, Vector3.zero, Quaternion.identity);
 		while (board != null) {
 			yield return null;
 		}
-		board = (GameObject)Instantiate(HintsPrefab, Vector3.zero, Quaternion.identity);
+		board = Instantiate(HintsPrefab, Vector3.zero, Quaternion.identity);
 		while (board != null) {
 			yield return null;
 		}
@@ -151,7 +151,7 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	void AddFruit (int column, int row, bool bomb)
 	{
-		GameObject fruitObject = (GameObject)Instantiate(bomb ? BombPrefab : FruitPrefab, Vector3.zero, Quaternion.identity);
+		GameObject fruitObject = Instantiate(bomb ? BombPrefab : FruitPrefab, Vector3.zero, Quaternion.identity);
 		fruitObject.tag = colors[Random.Range(0, colors.Length)];
 		Fruit fruit = fruitObject.GetComponent<Fruit>();
 		fruit.transform.parent = transform;
@@ -161,7 +161,7 @@ public class GameManager : MonoBehaviour
 
 	GameObject AddPiece (GameObject prefab, int column, int row, float z)
 	{
-		GameObject piece = (GameObject)Instantiate(prefab, new Vector3(column, row, z), Quaternion.identity);
+		GameObject piece = Instantiate(prefab, new Vector3(column, row, z), Quaternion.identity);
 		piece.transform.parent = transform;
 		level.setGameObjectLocation(column, row, piece);
 		return piece;
@@ -169,7 +169,7 @@ public class GameManager : MonoBehaviour
 
 	GameObject AddGhost (GameObject prefab, int column, int row)
 	{
-		GameObject ghost = (GameObject)Instantiate(prefab, new Vector3(column, row, 0.6f), Quaternion.identity);
+		GameObject ghost = Instantiate(prefab, new Vector3(column, row, 0.6f), Quaternion.identity);
 		ghost.transform.parent = transform;
 		level.setGhostLocation(column, row, ghost);
 		return ghost;
@@ -222,7 +222,7 @@ public class GameManager : MonoBehaviour
 		}
 		if (level.objectivesMet()) {
 			GameStatus = GameStatusList.LevelComplete;
-			endBoard = (GameObject)Instantiate(LevelCompletePrefab, Vector3.zero, Quaternion.identity);
+			endBoard = Instantiate(LevelCompletePrefab, Vector3.zero, Quaternion.identity);
 		} else if (level.getMaxTimeLimit() > 0 && level.getTimeLimit() <= 0) {
 			Fail(GameStatusList.TimeUp);
 		} else if (level.getMaxMoves() > 0 && level.getMoves() <= 0) {
@@ -244,7 +244,7 @@ public class GameManager : MonoBehaviour
 	{
 		GameStatus = status;
 		LevelFactory.lives--;
-		endBoard = (GameObject)Instantiate(MissionFailedPrefab, Vector3.zero, Quaternion.identity);
+		endBoard = Instantiate(MissionFailedPrefab, Vector3.zero, Quaternion.identity);
 	}
 
 	/// <summary>
@@ -292,7 +292,7 @@ public class GameManager : MonoBehaviour
 	{
 		ScoreText scoreText = PoolManager.getInstance().TakeScoreText();
 		if (scoreText == null) {
-			scoreText = ((GameObject)Instantiate(ScoreTextPrefab, Vector3.zero, Quaternion.identity)).GetComponent<ScoreText>();
+			scoreText = Instantiate(ScoreTextPrefab, Vector3.zero, Quaternion.identity).GetComponent<ScoreText>();
 			scoreText.transform.parent = transform;
 		}
 		scoreText.gameObject.SetActive(true);

@@ -44,17 +44,17 @@ public class GamePlayHeader : MonoBehaviour
 		// The bar and all its texts start hidden and are placed at a dummy point; Show sizes and
 		// reveals them.
 		GetComponent<Renderer>().enabled = false;
-		GameObject ScoreTextObject = (GameObject)Instantiate(ScoreTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
+		GameObject ScoreTextObject = Instantiate(ScoreTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
 		ScoreText = ScoreTextObject.GetComponent<TextMesh>();
-		GameObject RubyTextObject = (GameObject)Instantiate(RubyTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
+		GameObject RubyTextObject = Instantiate(RubyTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
 		RubyText = RubyTextObject.GetComponent<TextMesh>();
 		
-		MovesIcon = (GameObject)Instantiate(MovesPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
-		GameObject MovesTextObject = (GameObject)Instantiate(ScoreTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
+		MovesIcon = Instantiate(MovesPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
+		GameObject MovesTextObject = Instantiate(ScoreTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
 		MovesText = MovesTextObject.GetComponent<TextMesh>();
 		
-		ClockIcon = (GameObject)Instantiate(ClockPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
-		GameObject TimerTextObject = (GameObject)Instantiate(ScoreTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
+		ClockIcon = Instantiate(ClockPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
+		GameObject TimerTextObject = Instantiate(ScoreTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
 		TimerText = TimerTextObject.GetComponent<TextMesh>();
 		
 		ScoreText.GetComponent<Renderer>().enabled = false;

@@ -33,19 +33,19 @@ public class Glass : MonoBehaviour {
 	    // Effects are made once, hidden and paused, so a hit only has to call Play. They are
 	    // separate objects, so they stay after this tile is destroyed.
 	    if(ChainBreakEffectPrefab){
-	    	 GameObject effect = (GameObject)Instantiate(ChainBreakEffectPrefab, pos, Quaternion.identity);
+	    	 GameObject effect = Instantiate(ChainBreakEffectPrefab, pos, Quaternion.identity);
 	    	 effect.GetComponent<Renderer>().enabled = false;
 	    	 ChainBreakAnimation = effect.GetComponent<UVAnimation>();
 	    	 ChainBreakAnimation.Paused = true;
 	    }
 	      if(HardGlassHitEffectPrefab){
-	    	 GameObject effect = (GameObject)Instantiate(HardGlassHitEffectPrefab, pos, Quaternion.identity);
+	    	 GameObject effect = Instantiate(HardGlassHitEffectPrefab, pos, Quaternion.identity);
 	    	 effect.GetComponent<Renderer>().enabled = false;
 	    	 HardGlassAnimation = effect.GetComponent<UVAnimation>();
 	    	 HardGlassAnimation.Paused = true;
 	    }
 	      if(GlassDestroyEffectPrefab){
-	    	 GameObject effect = (GameObject)Instantiate(GlassDestroyEffectPrefab, pos, Quaternion.identity);
+	    	 GameObject effect = Instantiate(GlassDestroyEffectPrefab, pos, Quaternion.identity);
 	    	 effect.GetComponent<Renderer>().enabled = false;
 	    	 DestroyAnimation = effect.GetComponent<UVAnimation>();
 	    	 DestroyAnimation.Paused = true;

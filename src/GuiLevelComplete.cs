@@ -337,7 +337,7 @@ public class GuiLevelComplete : MonoBehaviour {
 
 		if (ShowRateWindow) {
 
-			GameObject rateObj = Instantiate(RateUsPrefab, transform.position, Quaternion.identity) as GameObject;
+			GameObject rateObj = Instantiate(RateUsPrefab, transform.position, Quaternion.identity);
 
 			// Waits for the rate prompt to destroy itself before dropping the continue sign.
 			while ( rateObj != null ) {
@@ -346,7 +346,7 @@ public class GuiLevelComplete : MonoBehaviour {
 
 		} else if (LevelFactory.lastUnlockedLevel % 20 == 0 && manager.getLevel ().getLevel() >= 1 && LevelFactory.TotalPurchases == 0 && LevelFactory.AllowRemoveAds) {
 			
-			GameObject removeAdsObj = Instantiate(RemoveAdsPrefab, transform.position, Quaternion.identity) as GameObject;
+			GameObject removeAdsObj = Instantiate(RemoveAdsPrefab, transform.position, Quaternion.identity);
 			
 			while ( removeAdsObj != null ) {
 				yield return new WaitForSeconds(0.5f);

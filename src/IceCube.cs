@@ -39,12 +39,12 @@ public class IceCube : MonoBehaviour {
 		}
 		
 		Vector3 pos = new Vector3( transform.position.x, transform.position.y , .8f);
-		GameObject effect = (GameObject)Instantiate(DestroyEffectPrefab, pos, Quaternion.identity);
+		GameObject effect = Instantiate(DestroyEffectPrefab, pos, Quaternion.identity);
 		effect.SetActive(false);
 		DestroyEffectAnim = effect.GetComponent<UVAnimation>();
 		DestroyEffectAnim.Paused = true;
 		
-		effect = (GameObject)Instantiate(AngryIceDestroyEffect, pos, Quaternion.identity);
+		effect = Instantiate(AngryIceDestroyEffect, pos, Quaternion.identity);
 		effect.SetActive(false);
 		AngryIceDestroyEffectAnim = effect.GetComponent<UVAnimation>();
 		AngryIceDestroyEffectAnim.Paused = true;

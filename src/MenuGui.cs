@@ -168,7 +168,7 @@ public class MenuGui : MonoBehaviour
 	IEnumerator _ShowLeaderboards()
 	{
 		this.DisableButtons(false);
-		GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Leaderboard") as GameObject, transform.position, Quaternion.identity);
+		GameObject obj = GameObject.Instantiate(Resources.Load("Prefabs/Leaderboard") as GameObject, transform.position, Quaternion.identity);
 		Leaderboard leaderboard= obj.GetComponent<Leaderboard>();
 		leaderboard.parentMenu= this;
 		
@@ -265,7 +265,7 @@ public class MenuGui : MonoBehaviour
 	{
 		this.DisableButtons(false);
 		
-		GameObject rateObj = (GameObject)GameObject.Instantiate(this.RateUsPrefab, transform.position, Quaternion.identity);
+		GameObject rateObj = GameObject.Instantiate(this.RateUsPrefab, transform.position, Quaternion.identity);
 		
 		while(rateObj)
 		{
