@@ -290,9 +290,7 @@ public class Achievements : MonoBehaviour
         else {
 
             GameObject prefab = Resources.Load("Prefabs/Achivements") as GameObject;
-            GameObject achivementObject = Instantiate(prefab, this.transform.position, Quaternion.identity);
-            GuiAchivements AchivemenetGui = achivementObject.GetComponent<GuiAchivements>();
-            AchivemenetGui.parentMenu = parentMenu;
+            Instantiate(prefab, this.transform.position, Quaternion.identity).GetComponent<GuiAchivements>().parentMenu = parentMenu;
             parentMenu.IsActive = false;
         }
     }

@@ -44,18 +44,14 @@ public class GamePlayHeader : MonoBehaviour
 		// The bar and all its texts start hidden and are placed at a dummy point; Show sizes and
 		// reveals them.
 		GetComponent<Renderer>().enabled = false;
-		GameObject ScoreTextObject = Instantiate(ScoreTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
-		ScoreText = ScoreTextObject.GetComponent<TextMesh>();
-		GameObject RubyTextObject = Instantiate(RubyTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
-		RubyText = RubyTextObject.GetComponent<TextMesh>();
+		ScoreText = Instantiate(ScoreTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity).GetComponent<TextMesh>();
+		RubyText = Instantiate(RubyTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity).GetComponent<TextMesh>();
 		
 		MovesIcon = Instantiate(MovesPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
-		GameObject MovesTextObject = Instantiate(ScoreTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
-		MovesText = MovesTextObject.GetComponent<TextMesh>();
+		MovesText = Instantiate(ScoreTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity).GetComponent<TextMesh>();
 		
 		ClockIcon = Instantiate(ClockPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
-		GameObject TimerTextObject = Instantiate(ScoreTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity);
-		TimerText = TimerTextObject.GetComponent<TextMesh>();
+		TimerText = Instantiate(ScoreTextPrefab, new Vector3(10, 4, 0.3f), Quaternion.identity).GetComponent<TextMesh>();
 		
 		ScoreText.GetComponent<Renderer>().enabled = false;
 		RubyText.GetComponent<Renderer>().enabled = false;
@@ -112,9 +108,8 @@ public class GamePlayHeader : MonoBehaviour
 		// about 2.87 units tall.
 		float newHeight = newWidth / ratio;
 		transform.localScale = new Vector3(newWidth,newHeight,1);
-		Vector3 topMid = Camera.main.ViewportToWorldPoint(new Vector3(0, 1, 0));
 		// The bar is centred on the camera and its top edge sits on the top of the view.
-		transform.position = new Vector3(Camera.main.transform.position.x, topMid.y-  (newHeight/2), 0.33f);
+		transform.position = new Vector3(Camera.main.transform.position.x, topLeft.y-  (newHeight/2), 0.33f);
 		
 		ScoreText.transform.position = new Vector3(transform.position.x,transform.position.y-(0.225f*newHeight),0.3f);
 		ScoreText.GetComponent<Renderer>().enabled = true;

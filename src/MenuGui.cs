@@ -168,13 +168,12 @@ public class MenuGui : MonoBehaviour
 	IEnumerator _ShowLeaderboards()
 	{
 		this.DisableButtons(false);
-		GameObject obj = GameObject.Instantiate(Resources.Load("Prefabs/Leaderboard") as GameObject, transform.position, Quaternion.identity);
-		Leaderboard leaderboard= obj.GetComponent<Leaderboard>();
-		leaderboard.parentMenu= this;
+		GameObject leaderboardObject = GameObject.Instantiate(Resources.Load("Prefabs/Leaderboard") as GameObject, transform.position, Quaternion.identity);
+		leaderboardObject.GetComponent<Leaderboard>().parentMenu= this;
 		
 		// A destroyed Unity object compares as false, so this waits until the leaderboard closes
 		// itself before enabling the buttons again.
-		while(obj)
+		while(leaderboardObject)
 		{
 			yield return null;
 		}

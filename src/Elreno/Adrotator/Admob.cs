@@ -203,8 +203,8 @@ namespace Elreno.Adrotator
 
 		private AdPosition GetPosition()
 		{
-			// BannerAlign 0 places the banner at the top. Any other value places it at the bottom.
-			if (MyAdRotator.current.BannerAlign == 0) {
+			// BannerAlign Top places the banner at the top. Any other value places it at the bottom.
+			if (MyAdRotator.current.BannerAlign == MyAdRotator.VerticalAligns.Top) {
 				return AdPosition.Top;
 			} else {
 				return AdPosition.Bottom;
@@ -252,7 +252,7 @@ namespace Elreno.Adrotator
 		public void OnVideoReward(object sender, Reward args)
 		{
 			// The reward amount is fixed at 3. The amount in Reward is not passed on.
-			MyAdRotator.current.OnVideoReward (3);
+			MyAdRotator.current.OnVideoReward (AdRotatorAdSettings.RewardPerVideo);
 		}
 	}
 }

@@ -127,15 +127,12 @@ namespace Elreno.Adrotator
 			}
 
 			if (IsVideoReady()) {
-				string zone = null;
-				zone = AdRotatorAdSettings.UnityAds_Android_Video_Zone_Id;
-
-				Advertisement.Show (zone, new ShowOptions {
+				Advertisement.Show (AdRotatorAdSettings.UnityAds_Android_Video_Zone_Id, new ShowOptions {
 					resultCallback = result => {
 						// Only a "Finished" result pays the fixed reward of 3. Skipped or failed
 						// views give nothing.
-						if(result.ToString() == "Finished") {
-							MyAdRotator.current.OnVideoReward (3);
+						if(result == ShowResult.Finished) {
+							MyAdRotator.current.OnVideoReward (AdRotatorAdSettings.RewardPerVideo);
 						}
 					}
 				});
