@@ -28,7 +28,6 @@ namespace Elreno.Adrotator
         /// chartboost, unity, facebook; empty video list.
         /// </summary>
         private string defaultConfig = "bcfg-am-fa-ad fcfg-am-ch-un-fa vcfg-";
-        private static Dictionary<string, int> ja;
 		public string randomId = string.Empty;
         public bool IsAdsRemoved = false;
 
@@ -189,38 +188,37 @@ namespace Elreno.Adrotator
         /// </summary>
         private void ParseNewGame(string raw)
         {
-            List<string> list = new List<string>();
             string[] pieces = raw.Split(' ');
 
-            string newgameic = string.Empty;
-            string newgamelk = string.Empty;
-            string newgametit = string.Empty;
-            string newgamecode = string.Empty;
+            string newGameIcon = string.Empty;
+            string newGameLink = string.Empty;
+            string newGameTitle = string.Empty;
+            string newGameCode = string.Empty;
 
             for (int i = 0; i < pieces.Length; i++)
             {
 
                 if (pieces[i].StartsWith("ngi-"))
                 {
-                    newgameic = System.Text.Encoding.ASCII.GetString(Convert.FromBase64String(pieces[i].Substring(4)));
+                    newGameIcon = System.Text.Encoding.ASCII.GetString(Convert.FromBase64String(pieces[i].Substring(4)));
 
                 }
 
                 if (pieces[i].StartsWith("ngl-"))
                 {
-                    newgamelk = System.Text.Encoding.ASCII.GetString(Convert.FromBase64String(pieces[i].Substring(4)));
+                    newGameLink = System.Text.Encoding.ASCII.GetString(Convert.FromBase64String(pieces[i].Substring(4)));
 
                 }
 
                 if (pieces[i].StartsWith("ngt-"))
                 {
-                    newgametit = System.Text.Encoding.ASCII.GetString(Convert.FromBase64String(pieces[i].Substring(4)));
+                    newGameTitle = System.Text.Encoding.ASCII.GetString(Convert.FromBase64String(pieces[i].Substring(4)));
 
                 }
 
                 if (pieces[i].StartsWith("ngc-"))
                 {
-                    newgamecode = System.Text.Encoding.ASCII.GetString(Convert.FromBase64String(pieces[i].Substring(4)));
+                    newGameCode = System.Text.Encoding.ASCII.GetString(Convert.FromBase64String(pieces[i].Substring(4)));
 
                 }
 
@@ -229,10 +227,10 @@ namespace Elreno.Adrotator
             }
 
             // Icon, link and title are required; the code may stay empty.
-            if (newgameic != string.Empty && newgamelk != string.Empty && newgametit != string.Empty)
+            if (newGameIcon != string.Empty && newGameLink != string.Empty && newGameTitle != string.Empty)
             {
 
-                MyAdRotator.current.LoadNewGameData (newgameic, newgamelk, newgametit, newgamecode);
+                MyAdRotator.current.LoadNewGameData (newGameIcon, newGameLink, newGameTitle, newGameCode);
             }
 
         }
@@ -388,22 +386,22 @@ namespace Elreno.Adrotator
         }
 
         /// <summary>
-        /// Collects the two-letter codes from every token starting with flag, in order, without
+        /// Collects the two-letter codes from every token starting with prefix, in order, without
         /// duplicates. The prefix itself ("bcfg") maps to no network and is dropped. E.g.
         /// "bcfg-am-fa-ad" gives amazon, facebook, admob.
         /// </summary>
-        private string[] parseNetworkList(string raw, string flag)
+        private string[] parseNetworkList(string raw, string prefix)
         {
             List<string> list = new List<string>();
-            string[] rows = raw.Split(' ');
+            string[] tokens = raw.Split(' ');
 
-            for (int i = 0; i < rows.Length; i++)
+            for (int i = 0; i < tokens.Length; i++)
             {
 
-                if (rows[i].StartsWith(flag))
+                if (tokens[i].StartsWith(prefix))
                 {
 
-                    string[] netCodes = rows[i].Split('-');
+                    string[] netCodes = tokens[i].Split('-');
                     for (int j = 0; j < netCodes.Length; j++)
                     {
                         string net = this.getNetworkByCode(netCodes[j]);
@@ -411,8 +409,8 @@ namespace Elreno.Adrotator
                         // Disabled banner and interstitial networks are filtered out when parsed,
                         // so the SetEnabled calls above must come first; video networks are
                         // filtered later by IsVideoNetworkActive.
-                        if (flag == "fcfg-" && !this.IsInterstitialNetworkEnabled(net)) net = string.Empty;
-                        if (flag == "bcfg-" && !this.IsBannerNetworkEnabled(net)) net = string.Empty;
+                        if (prefix == "fcfg-" && !this.IsInterstitialNetworkEnabled(net)) net = string.Empty;
+                        if (prefix == "bcfg-" && !this.IsBannerNetworkEnabled(net)) net = string.Empty;
 
                         if (net != string.Empty && !(list.Contains(net))) list.Add(net);
                     }
