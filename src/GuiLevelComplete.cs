@@ -105,23 +105,23 @@ public class GuiLevelComplete : MonoBehaviour {
 
 		GUI.DrawTexture ( new Rect(0,0,Screen.width,Screen.height), Background, ScaleMode.StretchToFill, true );
 
-		Rect r = new Rect (boardLeft + (boardWidth-continueWidth)/2, yPosition+boardHeight+yPositionContinue, continueWidth, continueHeight);
-		GUI.DrawTexture( r, Continue, ScaleMode.ScaleToFit, true );
+		Rect continueRect = new Rect (boardLeft + (boardWidth-continueWidth)/2, yPosition+boardHeight+yPositionContinue, continueWidth, continueHeight);
+		GUI.DrawTexture( continueRect, Continue, ScaleMode.ScaleToFit, true );
 
 		// Continue and share buttons only accept clicks once the continue sign has fully dropped,
 		// which countScores does last.
 		if ( yPositionContinue == 0 ) {
 
-			GUIStyle styleLevel = new GUIStyle ();
+			GUIStyle clearButtonStyle = new GUIStyle ();
 
 			// continueClicked blocks a second map load from repeated taps.
-			if( GUI.Button( new Rect(r.x, r.y+r.height*0.2f, r.width,r.height*0.4f), "  ", styleLevel) && !continueClicked )
+			if( GUI.Button( new Rect(continueRect.x, continueRect.y+continueRect.height*0.2f, continueRect.width,continueRect.height*0.4f), "  ", clearButtonStyle) && !continueClicked )
 			{
 				continueClicked = true;
 				StartCoroutine(LoadLevelMap());
 			}
 
-			if( GUI.Button( new Rect(r.x, r.y+r.height*0.7f, r.width,r.height*0.3f), "  ", styleLevel) && !continueClicked )
+			if( GUI.Button( new Rect(continueRect.x, continueRect.y+continueRect.height*0.7f, continueRect.width,continueRect.height*0.3f), "  ", clearButtonStyle) && !continueClicked )
 			{
 				SoundManager.current.PlayClickSound();
 				SocialConnect.getInstance().LevelCompleteShare(manager.getLevel().getLevel(),starCount, Mathf.FloorToInt(displayScore));
@@ -142,17 +142,17 @@ public class GuiLevelComplete : MonoBehaviour {
 		GUI.Label(scoreRect, "Score: " + Mathf.FloorToInt(displayScore), labelStyle);
 
 		if (displayClock) {
-			Rect r1 = new Rect (boardLeft + boardWidth*0.3f, yPosition+boardHeight*0.5f, boardWidth*0.2f,boardHeight*0.2f);
-			GUI.DrawTexture(r1, Clock, ScaleMode.ScaleToFit, true);
-			r1.x += boardWidth*0.3f;
-			GUI.Label(r1, LevelFactory.FormatTime(displayClockSeconds), labelStyle);
+			Rect clockRect = new Rect (boardLeft + boardWidth*0.3f, yPosition+boardHeight*0.5f, boardWidth*0.2f,boardHeight*0.2f);
+			GUI.DrawTexture(clockRect, Clock, ScaleMode.ScaleToFit, true);
+			clockRect.x += boardWidth*0.3f;
+			GUI.Label(clockRect, LevelFactory.FormatTime(displayClockSeconds), labelStyle);
 		}
 
 		if (displayMoves) {
-			Rect r2 = new Rect (boardLeft + boardWidth*0.3f, yPosition+boardHeight*0.5f, boardWidth*0.2f,boardHeight*0.2f);
-			GUI.DrawTexture(r2, Moves, ScaleMode.ScaleToFit, true);
-			r2.x += boardWidth*0.3f;
-			GUI.Label(r2, "x " + displayMovesCount, labelStyle);
+			Rect movesRect = new Rect (boardLeft + boardWidth*0.3f, yPosition+boardHeight*0.5f, boardWidth*0.2f,boardHeight*0.2f);
+			GUI.DrawTexture(movesRect, Moves, ScaleMode.ScaleToFit, true);
+			movesRect.x += boardWidth*0.3f;
+			GUI.Label(movesRect, "x " + displayMovesCount, labelStyle);
 		}
 
 		if (displayStars) {

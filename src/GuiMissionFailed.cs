@@ -161,19 +161,19 @@ public class GuiMissionFailed : MonoBehaviour
 
 			GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), GrayBackground, ScaleMode.StretchToFill, true);
 
-			Rect dg = new Rect (Screen.width*0.1f, Screen.height*0.2f, Screen.width*0.8f, Screen.height*0.5f);
-			dg.height = dg.width*SkipLevelConfirm.height/SkipLevelConfirm.width;
-			dg.y = (Screen.height-dg.height)/2;
+			Rect confirmRect = new Rect (Screen.width*0.1f, Screen.height*0.2f, Screen.width*0.8f, Screen.height*0.5f);
+			confirmRect.height = confirmRect.width*SkipLevelConfirm.height/SkipLevelConfirm.width;
+			confirmRect.y = (Screen.height-confirmRect.height)/2;
 
-			GUI.DrawTexture(dg, SkipLevelConfirm, ScaleMode.StretchToFill, true);
+			GUI.DrawTexture(confirmRect, SkipLevelConfirm, ScaleMode.StretchToFill, true);
 
-			if( GUI.Button( new Rect(dg.x+dg.width*0.85f, dg.y, dg.width*0.15f,dg.height*0.15f), string.Empty, style) )
+			if( GUI.Button( new Rect(confirmRect.x+confirmRect.width*0.85f, confirmRect.y, confirmRect.width*0.15f,confirmRect.height*0.15f), string.Empty, style) )
 			{
 				SoundManager.current.PlayClickSound();
 				isSkipActive = false;
 			}
 
-			if( GUI.Button( new Rect(dg.x+dg.width*0.24f, dg.y+ + dg.height*0.52f, dg.width*0.55f,dg.height*0.38f), string.Empty, style) )
+			if( GUI.Button( new Rect(confirmRect.x+confirmRect.width*0.24f, confirmRect.y + confirmRect.height*0.52f, confirmRect.width*0.55f,confirmRect.height*0.38f), string.Empty, style) )
 			{
 
 				// Skipping costs 10 rubies; isSkipClicked prevents charging twice. Unlock level

@@ -23,7 +23,7 @@ public class GuiObjectives : MonoBehaviour {
     private int taskCount = 1;
     private float taskFontSize = 1;
     private bool ShowTasks;
-    private bool IsExisting, isClosing;
+    private bool IsExiting, isClosing;
 
     // Objectives
     private string task1 = string.Empty;
@@ -437,14 +437,14 @@ public class GuiObjectives : MonoBehaviour {
 
     }
     /// <summary>
-    /// IsExisting guards against repeated back presses starting more loads. The half-second wait
+    /// IsExiting guards against repeated back presses starting more loads. The half-second wait
     /// lets the click sound play before the scene changes.
     /// </summary>
     IEnumerator onExitClick()
     {
-        if (IsExisting)
+        if (IsExiting)
             yield break;
-        IsExisting = true;
+        IsExiting = true;
         SoundManager.current.PlayClickSound();
         Resources.UnloadAsset(Board);
         Board = null;

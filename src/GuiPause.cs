@@ -11,7 +11,7 @@ public class GuiPause : MonoBehaviour {
     private Texture Background;
 
     private GameManager manager;
-    private bool IsExisting;
+    private bool IsExiting;
 
     void Awake()
     {
@@ -94,9 +94,9 @@ public class GuiPause : MonoBehaviour {
     /// </summary>
     IEnumerator onExitClick()
     {
-        if (IsExisting)
+        if (IsExiting)
             yield break;
-        IsExisting = true;
+        IsExiting = true;
         SoundManager.current.PlayClickSound();
         CleanUp();
         yield return new WaitForSeconds(0.5f);

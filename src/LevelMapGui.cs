@@ -30,7 +30,7 @@ public class LevelMapGui : MonoBehaviour{
     private float xPosition;
     public Font font;
     private bool isLevelLoading = false;
-    private float frameCounter = 0;
+    private float arrowOffset = 0;
     private float availableHeight;
     private float menuWidth;
     private float menuHeight;
@@ -40,7 +40,7 @@ public class LevelMapGui : MonoBehaviour{
     private int pageNumber = 1;
     private float slideDirection = 0f;
     private int totalPages = 1;
-    private float direction = 0.001f;
+    private float arrowOffsetStep = 0.001f;
     private int LevelChapterOffset;
 
     private Vector2 LevelEffectScale = new Vector2 (0, 0);
@@ -100,15 +100,15 @@ public class LevelMapGui : MonoBehaviour{
 
     void Update() {
 
-        //will update the frameCounter up and down
+        //will update the arrowOffset up and down
         //Will go from 0 to the (height of the screen / some other factor)
-        frameCounter += direction * Screen.height;
-        if(frameCounter > Screen.height / 50) {
-            direction = -direction;
+        arrowOffset += arrowOffsetStep * Screen.height;
+        if(arrowOffset > Screen.height / 50) {
+            arrowOffsetStep = -arrowOffsetStep;
         }
 
-        if(frameCounter < 0) {
-            direction = -direction;
+        if(arrowOffset < 0) {
+            arrowOffsetStep = -arrowOffsetStep;
         }
 
         if(Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.WP8Player) {
@@ -164,87 +164,87 @@ public class LevelMapGui : MonoBehaviour{
             
         } else {
             
-            GUIStyle lltLabelStyle = new GUIStyle();
+            GUIStyle levelNumberStyle = new GUIStyle();
             
-            lltLabelStyle.font = font;
-            lltLabelStyle.alignment = TextAnchor.MiddleCenter;
-            lltLabelStyle.normal.textColor = Color.white; 
-            lltLabelStyle.fontSize = Mathf.FloorToInt(Util.getFontSize(Util.FontSizeMode.Bigger) * 1.2f);
+            levelNumberStyle.font = font;
+            levelNumberStyle.alignment = TextAnchor.MiddleCenter;
+            levelNumberStyle.normal.textColor = Color.white; 
+            levelNumberStyle.fontSize = Mathf.FloorToInt(Util.getFontSize(Util.FontSizeMode.Bigger) * 1.2f);
             
             for(int j = 0; j < 5; j++) {            
                 for(int i = 1; i <= 4; i++) {
                     
-                    // i2 is the global level number: column i (1..4) plus four per row plus 20 per
+                    // The global level number: column i (1..4) plus four per row plus 20 per
                     // earlier page, then shifted by the chapter offset. Page 2, row 0, column 1
                     // with offset 40 gives 1 + 20 + 40 = 61.
-                    int i2 = (i + (  j * 4)) + (itemsPerPage * (pageNumber - 1));
+                    int levelNumber = (i + (  j * 4)) + (itemsPerPage * (pageNumber - 1));
                     
-                    i2 += LevelChapterOffset;
+                    levelNumber += LevelChapterOffset;
 
                     // Cells move with xPosition, so the whole grid slides during page flips.
-                    Rect ltArea  = new Rect(
+                    Rect cellRect  = new Rect(
                         xPosition + ((i) * screenWidth * 0.2f) - screenWidth * 0.09f, 
                         ((j-1) * menuHeight) + marginTop,
                         menuWidth,
                         menuHeight
                         );
                     
-                    if(LevelFactory.UnlockEffectLevel == i2) {
+                    if(LevelFactory.UnlockEffectLevel == levelNumber) {
                         // Shrinks the cell about its centre by LevelEffectScale, which SlideIn
                         // animates for the newly unlocked level.
-                        ltArea = new Rect(ltArea.x + (LevelEffectScale.x / 2),
-                                          ltArea.y + (LevelEffectScale.y / 2), 
-                                          ltArea.width - LevelEffectScale.x,
-                                          ltArea.height - LevelEffectScale.y);
+                        cellRect = new Rect(cellRect.x + (LevelEffectScale.x / 2),
+                                          cellRect.y + (LevelEffectScale.y / 2), 
+                                          cellRect.width - LevelEffectScale.x,
+                                          cellRect.height - LevelEffectScale.y);
                     }
                     
-                    if(i2 <= LevelFactory.MaxLevels) {   
+                    if(levelNumber <= LevelFactory.MaxLevels) {   
                         
                         // The first level of each chapter is always shown as open, even beyond the
                         // last unlocked level.
-                        if(i2 > LevelFactory.getLastLockedLevel() && i2 - LevelChapterOffset != 1) {
+                        if(levelNumber > LevelFactory.getLastLockedLevel() && levelNumber - LevelChapterOffset != 1) {
                             
-                            GUI.DrawTexture(ltArea, Locked, ScaleMode.ScaleToFit, true);
+                            GUI.DrawTexture(cellRect, Locked, ScaleMode.ScaleToFit, true);
                     
                         } else {
 
                             // During the "hide" phase the new level still shows the lock while it
                             // shrinks, then it grows back as an open level.
-                            if(LevelFactory.UnlockEffectLevel == i2 && UnlockEffectPhase == "hide") {
+                            if(LevelFactory.UnlockEffectLevel == levelNumber && UnlockEffectPhase == "hide") {
                                 
-                                GUI.DrawTexture(ltArea, Locked, ScaleMode.ScaleToFit, true);
+                                GUI.DrawTexture(cellRect, Locked, ScaleMode.ScaleToFit, true);
 
                             } else {
 
-                                LevelResult result = LevelFactory.GetLevelResult(i2);
+                                LevelResult result = LevelFactory.GetLevelResult(levelNumber);
                                 
-                                Texture start = Level0Star;
+                                Texture starTexture = Level0Star;
                                 
-                                if(result.stars == 1) start = Level1Star;
-                                if(result.stars == 2) start = Level2Star;
-                                if(result.stars == 3) start = Level3Star;
+                                if(result.stars == 1) starTexture = Level1Star;
+                                if(result.stars == 2) starTexture = Level2Star;
+                                if(result.stars == 3) starTexture = Level3Star;
                                 
-                                GUI.DrawTexture(ltArea, start, ScaleMode.ScaleToFit, true);
+                                GUI.DrawTexture(cellRect, starTexture, ScaleMode.ScaleToFit, true);
 
-                                if(LevelFactory.UnlockEffectLevel != i2) {
+                                if(LevelFactory.UnlockEffectLevel != levelNumber) {
                                 
-                                    lltLabelStyle.normal.textColor = Color.black;
+                                    levelNumberStyle.normal.textColor = Color.black;
                                     // Two dark copies offset by 1 and 2 pixels give the white
                                     // number a drop shadow; the number is hidden for the level
                                     // that is animating.
-                                    GUI.Label(new Rect(ltArea.x + 1, ltArea.y + 1, ltArea.width, ltArea.height), i2.ToString(), lltLabelStyle);
-                                    GUI.Label(new Rect(ltArea.x + 2, ltArea.y + 2, ltArea.width, ltArea.height), i2.ToString(), lltLabelStyle);
+                                    GUI.Label(new Rect(cellRect.x + 1, cellRect.y + 1, cellRect.width, cellRect.height), levelNumber.ToString(), levelNumberStyle);
+                                    GUI.Label(new Rect(cellRect.x + 2, cellRect.y + 2, cellRect.width, cellRect.height), levelNumber.ToString(), levelNumberStyle);
                                                                         
-                                    lltLabelStyle.normal.textColor = Color.white;					
-                                    GUI.Label(ltArea, i2.ToString(), lltLabelStyle);
+                                    levelNumberStyle.normal.textColor = Color.white;					
+                                    GUI.Label(cellRect, levelNumber.ToString(), levelNumberStyle);
                                     
                                 }
 
-                                if(GUI.Button(ltArea, " ", ClearButton)) {
+                                if(GUI.Button(cellRect, " ", ClearButton)) {
                                     // Taps are ignored while the chapter is locked, since the
                                     // unlock panel covers the grid.
                                     if(!isLocked) {
-                                        StartCoroutine(LoadLevel(i2));
+                                        StartCoroutine(LoadLevel(levelNumber));
                                     }
                                 }
                             }
@@ -264,7 +264,7 @@ public class LevelMapGui : MonoBehaviour{
             buttonHeight = screenHeight * 0.06f;
 
             Rect rect = new Rect(
-                screenWidth * 0.75f - frameCounter,
+                screenWidth * 0.75f - arrowOffset,
                 Screen.height - (Screen.height * 0.18f),
                 buttonWidth,
                 buttonHeight);
@@ -290,7 +290,7 @@ public class LevelMapGui : MonoBehaviour{
             buttonHeight = screenHeight * 0.06f;
             
             Rect rect = new Rect(
-                screenWidth * 0.05f + frameCounter,
+                screenWidth * 0.05f + arrowOffset,
                 Screen.height - (Screen.height * 0.18f),
                 buttonWidth,
                 buttonHeight);
@@ -303,7 +303,7 @@ public class LevelMapGui : MonoBehaviour{
             if(GUI.Button(rect, " ", ClearButton)) {
                 if(!isLocked) {
                     SoundManager.current.PlaySwishSound();
-                    StartCoroutine(this.PrevioustPage());
+                    StartCoroutine(this.PreviousPage());
                 }
             }
             
@@ -401,7 +401,7 @@ public class LevelMapGui : MonoBehaviour{
         yield return null;
     }
     
-    private IEnumerator PrevioustPage() {
+    private IEnumerator PreviousPage() {
         slideDirection = 1;
         // Slides the current page out to the right, changes page off screen, then slides the new
         // page in from the left.

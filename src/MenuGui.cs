@@ -167,7 +167,7 @@ public class MenuGui : MonoBehaviour
 	
 	IEnumerator _ShowLeaderboards()
 	{
-		this.DisableButtons(false);
+		this.SetButtonsEnabled(false);
 		GameObject leaderboardObject = GameObject.Instantiate(Resources.Load("Prefabs/Leaderboard") as GameObject, transform.position, Quaternion.identity);
 		leaderboardObject.GetComponent<Leaderboard>().parentMenu= this;
 		
@@ -177,7 +177,7 @@ public class MenuGui : MonoBehaviour
 		{
 			yield return null;
 		}
-		DisableButtons(true);
+		SetButtonsEnabled(true);
 	}	
 	
 	public void OnPlayClick()
@@ -262,7 +262,7 @@ public class MenuGui : MonoBehaviour
 	
 	IEnumerator ShowRate()
 	{
-		this.DisableButtons(false);
+		this.SetButtonsEnabled(false);
 		
 		GameObject rateObj = GameObject.Instantiate(this.RateUsPrefab, transform.position, Quaternion.identity);
 		
@@ -271,7 +271,7 @@ public class MenuGui : MonoBehaviour
 			yield return new WaitForSeconds(0.5f);
 		}	
 	
-		this.DisableButtons(true);
+		this.SetButtonsEnabled(true);
 		yield return null;
 	}
 	
@@ -366,14 +366,14 @@ public class MenuGui : MonoBehaviour
 			return;
 		}
 		// Cleared here before the coroutine starts so a second tap in the same frame cannot open
-		// settings twice; DisableButtons sets it again once the window is hidden.
+		// settings twice; SetButtonsEnabled sets it again once the window is hidden.
 		this.IsActive= false;
 		this.StartCoroutine(this._OnSettingsClick());
 	}
 	
 	IEnumerator _OnSettingsClick()
 	{
-		this.DisableButtons(false);
+		this.SetButtonsEnabled(false);
 		SoundManager.current.PlayClickSound();
 		
 		this.SettingsWindow.SetActive(true);
@@ -382,7 +382,7 @@ public class MenuGui : MonoBehaviour
 			yield return null;
 		}	
 	
-		DisableButtons(true);
+		SetButtonsEnabled(true);
 		yield return null;
 	}
 	
@@ -406,16 +406,16 @@ public class MenuGui : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Despite the name, true enables the buttons and false disables them; IsActive follows the
-	/// same value, so every click handler stays blocked while a popup is open.
+	/// True enables the buttons and false disables them; IsActive follows the same value, so every
+	/// click handler stays blocked while a popup is open.
 	/// </summary>
-	public void DisableButtons( bool _enabled )
+	public void SetButtonsEnabled( bool enabled )
 	{
 		for(int i=0; i<this.UIButtons.Length; i++)
 		{
-				this.UIButtons[i].enabled= _enabled;
+				this.UIButtons[i].enabled= enabled;
 		}
-		this.IsActive = _enabled;
+		this.IsActive = enabled;
 	}
 	
 	public void ConnectFacebook()

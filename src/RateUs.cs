@@ -37,18 +37,18 @@ public class RateUs : MonoBehaviour {
 		
 		// The panel is 80% of screen width, centred, with height from the texture's aspect ratio;
 		// the buttons are fractions of that panel.
-		Rect UnlockArea = new Rect(Screen.width * 0.1f, (Screen.height - h) / 2,w,h);
+		Rect PanelArea = new Rect(Screen.width * 0.1f, (Screen.height - h) / 2,w,h);
 		
-		GUI.DrawTexture(UnlockArea, RateUsTexture, ScaleMode.ScaleToFit, true);
+		GUI.DrawTexture(PanelArea, RateUsTexture, ScaleMode.ScaleToFit, true);
 		
 		
 		GUIStyle TransparentButton = new GUIStyle();
 
 		Rect rect = new Rect( 
-		    UnlockArea.x + (UnlockArea.width * 0.45f),
-		    UnlockArea.y + (UnlockArea.height * 0.70f),
-		    UnlockArea.width * 0.45f,
-		    UnlockArea.height * 0.2f );
+		    PanelArea.x + (PanelArea.width * 0.45f),
+		    PanelArea.y + (PanelArea.height * 0.70f),
+		    PanelArea.width * 0.45f,
+		    PanelArea.height * 0.2f );
 
 		if(GUI.Button(rect, string.Empty, TransparentButton)) {
 			
@@ -64,10 +64,10 @@ public class RateUs : MonoBehaviour {
 		}
  		
 		
-		if(GUI.Button( new Rect(UnlockArea.x + (UnlockArea.width * 0.85f), 
-		                        UnlockArea.y, 
-		                        UnlockArea.width * 0.15f, 
-		                        UnlockArea.height * 0.15f),
+		if(GUI.Button( new Rect(PanelArea.x + (PanelArea.width * 0.85f), 
+		                        PanelArea.y, 
+		                        PanelArea.width * 0.15f, 
+		                        PanelArea.height * 0.15f),
 		              string.Empty, TransparentButton )) {
 			CloseThis();
 		}

@@ -36,36 +36,36 @@ public class RemoveAds : MonoBehaviour {
 		float w = Screen.width * 0.8f;
 		float h = RemoveAdsTexture.height * w / RemoveAdsTexture.width;
 		
-		Rect UnlockArea = new Rect(Screen.width * 0.1f, (Screen.height - h) / 2,w,h);
+		Rect PanelArea = new Rect(Screen.width * 0.1f, (Screen.height - h) / 2,w,h);
 		
-		GUI.DrawTexture(UnlockArea, RemoveAdsTexture, ScaleMode.ScaleToFit, true);
+		GUI.DrawTexture(PanelArea, RemoveAdsTexture, ScaleMode.ScaleToFit, true);
 		
 		
 		GUIStyle TransparentButton = new GUIStyle();
 
-		Rect rect2 = new Rect( 		    
-			UnlockArea.x + (UnlockArea.width * 0.40f),
-			UnlockArea.y + (UnlockArea.height * 0.60f),
-			UnlockArea.width * 0.52f,
-			UnlockArea.height * 0.3f );
+		Rect rect = new Rect( 		    
+			PanelArea.x + (PanelArea.width * 0.40f),
+			PanelArea.y + (PanelArea.height * 0.60f),
+			PanelArea.width * 0.52f,
+			PanelArea.height * 0.3f );
 
-		if(GUI.Button(rect2, string.Empty, TransparentButton)) {
+		if(GUI.Button(rect, string.Empty, TransparentButton)) {
 			
 			PlaySound(ClickSound);
 
 			//Move to Shop
-			GameObject Shop = Resources.Load("Prefabs/Shop") as GameObject;
+			GameObject shopPrefab = Resources.Load("Prefabs/Shop") as GameObject;
 			// The shop is created before CloseThis unloads unused assets, so the shop's assets are
 			// in use when they are checked.
-			Instantiate(Shop, transform.position, Quaternion.identity);
+			Instantiate(shopPrefab, transform.position, Quaternion.identity);
 			CloseThis();
 		}
  		
 		
-		if(GUI.Button( new Rect(UnlockArea.x + (UnlockArea.width * 0.85f), 
-		                        UnlockArea.y, 
-		                        UnlockArea.width * 0.15f, 
-		                        UnlockArea.height * 0.15f),
+		if(GUI.Button( new Rect(PanelArea.x + (PanelArea.width * 0.85f), 
+		                        PanelArea.y, 
+		                        PanelArea.width * 0.15f, 
+		                        PanelArea.height * 0.15f),
 		              string.Empty, TransparentButton )) {
 			CloseThis();
 		}
