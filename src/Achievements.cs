@@ -68,7 +68,7 @@ public class Achievements : MonoBehaviour
     float SmartMatcherGoal = 75000;
     float TopRankerGoal = 150000;
     float RockStarGoal = 250000;
-    float ScoreLegend = 500000;
+    float ScoreLegendGoal = 500000;
     
     bool ShowNotification = false;
     Rect NotificationRect = new Rect(0,0,0f,0f);
@@ -372,7 +372,7 @@ public class Achievements : MonoBehaviour
     public void OnBoostUse()
     {
         this.LevelBoostUseCount++;
-        // The goal of 5 is written inline rather than in a field.
+        // Five boosts in one level unlock BoostRoller.
         if (this.LevelBoostUseCount == 5 && GetAchivementStatus("BoostRoller") < 100f)
         {
             this.OnGotAchievement("BoostRoller");
@@ -432,7 +432,7 @@ public class Achievements : MonoBehaviour
         {
             this.OnGotAchievement("RockStar");
         }
-        if (Score >= ScoreLegend && GetAchivementStatus("ScoreLegend") < 100f)
+        if (Score >= ScoreLegendGoal && GetAchivementStatus("ScoreLegend") < 100f)
         {
             this.OnGotAchievement("ScoreLegend");
         }

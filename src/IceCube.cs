@@ -19,7 +19,7 @@ public class IceCube : MonoBehaviour {
 	private static float LastFreezeTime=0;
 	
 	private float counter=0;
-	private float freezeTime=6;
+	private float freezeDelay=6;
 	
 	void Awake(){
 		manager = GameManager.getInstance();
@@ -30,12 +30,12 @@ public class IceCube : MonoBehaviour {
 		if(angry){
 			// Higher difficulty gives a shorter delay. At difficulty 5 angry ice waits 7 seconds
 			// and plain ice 6; at difficulty 3 they wait 9 and 8.
-			freezeTime= 7 + (5-manager.getLevel().getDifficulty());
+			freezeDelay= 7 + (5-manager.getLevel().getDifficulty());
 			GetComponent<Renderer>().material = AngryIceMaterial;
 			
 			
 		}else{
-			freezeTime =6+ (5-manager.getLevel().getDifficulty());
+			freezeDelay =6+ (5-manager.getLevel().getDifficulty());
 		}
 		
 		Vector3 pos = new Vector3( transform.position.x, transform.position.y , .8f);
@@ -57,7 +57,7 @@ public class IceCube : MonoBehaviour {
 		
 		counter +=Time.deltaTime;
 		// Both the cube's own timer and the shared last-freeze time must be past the delay.
-		if(counter >freezeTime && LastFreezeTime<Time.fixedTime-freezeTime){
+		if(counter >freezeDelay && LastFreezeTime<Time.fixedTime-freezeDelay){
 			
 			Freeze();
 		}
@@ -75,14 +75,14 @@ public class IceCube : MonoBehaviour {
 
 	
 			
-		for(var ii=0; ii <neighbors.Count;ii++){
+		for(var i=0; i <neighbors.Count;i++){
 			
-			Fruit decoy = neighbors[ii];
+			Fruit neighbor = neighbors[i];
 			// Only landed fruit that is not a bomb, locked or destroyed, on a map cell valued 1 to
 			// 5, can freeze. Plain ice stops after one; angry ice freezes every match.
-			if(!decoy.isBomb()&& !decoy.isLocked() &&!decoy.isDestroyed()&&decoy.isLanded && manager.getLevel().getLevelMapItemAtLocation(decoy.column, decoy.row)>=1 && manager.getLevel().getLevelMapItemAtLocation(decoy.column, decoy.row)<=5	){
+			if(!neighbor.isBomb()&& !neighbor.isLocked() &&!neighbor.isDestroyed()&&neighbor.isLanded && manager.getLevel().getLevelMapItemAtLocation(neighbor.column, neighbor.row)>=1 && manager.getLevel().getLevelMapItemAtLocation(neighbor.column, neighbor.row)<=5	){
 				LastFreezeTime = Time.fixedTime;
-				decoy.Freeze(angry);
+				neighbor.Freeze(angry);
 				if(!angry){
 					break;
 				}

@@ -27,8 +27,8 @@ public class ScoreText : MonoBehaviour
         var FrameNumberInTheColumn = 5f;
 
         Vector2 size = new Vector2(1.0f / FrameNumberInTheRow, 1.0f / FrameNumberInTheColumn);
-        int u = Mathf.FloorToInt(Mathf.FloorToInt(messageId) % FrameNumberInTheRow);
-        int v = Mathf.FloorToInt(Mathf.FloorToInt(messageId) / FrameNumberInTheRow);
+        int u = Mathf.FloorToInt(messageId % FrameNumberInTheRow);
+        int v = Mathf.FloorToInt(messageId / FrameNumberInTheRow);
         Vector2 offset = new Vector2(u * size.x, 1 - size.y - (v * size.y));
         GetComponent<Renderer>().material.SetTextureOffset("_MainTex", offset);
         GetComponent<Renderer>().material.SetTextureScale("_MainTex", size);
@@ -52,13 +52,13 @@ public class ScoreText : MonoBehaviour
         var FrameNumberInTheRow = 10f;
         var FrameNumberInTheColumn = 1f;
 
-        int selectedScore = Mathf.FloorToInt((newScore - 10) / 10);
+        int selectedScore = (newScore - 10) / 10;
         if (selectedScore < 0) selectedScore = 0;
         if (selectedScore > 9) selectedScore = 9;
         Vector2 size = new Vector2(1.0f / FrameNumberInTheRow, 1.0f / FrameNumberInTheColumn);
 
-        int u = Mathf.FloorToInt(Mathf.FloorToInt(selectedScore) % FrameNumberInTheRow);
-        int v = Mathf.FloorToInt(Mathf.FloorToInt(selectedScore) / FrameNumberInTheRow);
+        int u = Mathf.FloorToInt(selectedScore % FrameNumberInTheRow);
+        int v = Mathf.FloorToInt(selectedScore / FrameNumberInTheRow);
 
         Vector2 offset = new Vector2(u * size.x, 1 - size.y - (v * size.y));
         GetComponent<Renderer>().material.SetTextureOffset("_MainTex", offset);

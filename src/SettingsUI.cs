@@ -133,17 +133,17 @@ public class SettingsUI : MonoBehaviour {
 	}
 
 	void UpdateVolumeBars(){
-		float soundVolume = Mathf.Ceil (LevelFactory.SoundVolume / 20);
+		float soundBars = Mathf.Ceil (LevelFactory.SoundVolume / 20);
 		for (int i = 0; i < SoundVolumes.Length; i++) {
-			if (i < soundVolume) {
+			if (i < soundBars) {
 				SoundVolumes [i].SetActive (true);
 			} else {
 				SoundVolumes [i].SetActive (false);
 			}
 		}
-		float musicVolume = Mathf.Ceil (LevelFactory.MusicVolume / 20);
+		float musicBars = Mathf.Ceil (LevelFactory.MusicVolume / 20);
 		for (int i = 0; i < MusicVolumes.Length; i++) {
-			if (i < musicVolume) {
+			if (i < musicBars) {
 				MusicVolumes [i].SetActive (true);
 			} else {
 				MusicVolumes [i].SetActive (false);
@@ -228,12 +228,12 @@ public class SettingsUI : MonoBehaviour {
 		form.AddField ("random", AdRotatorConfig.current.randomId);
 		form.AddField ("advertid", Util.GetAdvertisingId());
 
-		WWW localFile = new WWW(SaveURL, form);
-		yield return localFile;
+		WWW request = new WWW(SaveURL, form);
+		yield return request;
 		
-		if (string.IsNullOrEmpty(localFile.error))
+		if (string.IsNullOrEmpty(request.error))
 		{
-			if (localFile.text == "ok") {
+			if (request.text == "ok") {
 				ShowConfirm (3);
 			} else {
 				ShowConfirm (5);
@@ -243,7 +243,7 @@ public class SettingsUI : MonoBehaviour {
 		{
 			ShowConfirm (5);
 		}
-		localFile.Dispose ();
+		request.Dispose ();
 
         ConfirmcloseButton.SetActive(true);
 
@@ -295,16 +295,16 @@ public class SettingsUI : MonoBehaviour {
 			form.AddField ("version", LevelFactory.version);
 			form.AddField ("stars", LevelFactory.getTotalStars());
 			
-			WWW localFile = new WWW(LoadURL, form);
-			yield return localFile;
+			WWW request = new WWW(LoadURL, form);
+			yield return request;
 			
-			if (string.IsNullOrEmpty(localFile.error))
+			if (string.IsNullOrEmpty(request.error))
 			{
-				if(localFile.text == "no"){
+				if(request.text == "no"){
 					ShowConfirm(5);
 				}else{
 					ShowConfirm(4);
-					string[] raw = localFile.text.Split(" "[0]);
+					string[] raw = request.text.Split(' ');
 					if(raw.Length==3){
 						int totalStars = 0;
 						int.TryParse(raw[2], out totalStars);
@@ -313,12 +313,12 @@ public class SettingsUI : MonoBehaviour {
 						}else{
 							if(Util.MD5(raw[0] + secret+time) == raw[1]){
 								string data =  System.Text.Encoding.ASCII.GetString(Convert.FromBase64String(raw[0]));
-								string[] saveData = data.Split(";"[0]);
-								int total = 0;
+								string[] saveData = data.Split(';');
+								int highestLevel = 0;
 								for(int i=0; i<saveData.Length; i++){
 									if(saveData[i].StartsWith("ruby")){
 										int rubies = 0;
-										string[] v = saveData[i].Split(":"[0]);
+										string[] v = saveData[i].Split(':');
 										int.TryParse(v[1], out rubies);
 										if(rubies > LevelFactory.RubyCount){
 											LevelFactory.RubyCount = rubies;
@@ -326,16 +326,16 @@ public class SettingsUI : MonoBehaviour {
 										}
 									}
 									if(saveData[i].StartsWith("level")){
-										string[] v = saveData[i].Split(":"[0]);
+										string[] v = saveData[i].Split(':');
 										int level = 0;
 										int.TryParse(v[0].Substring(5), out level);
 										PlayerPrefs.SetString("level-"+level, v[1]);
 
-										if(total < level)
-											total = level;
+										if(highestLevel < level)
+											highestLevel = level;
 									}
 								}
-								PlayerPrefs.SetInt("levels", total+1);
+								PlayerPrefs.SetInt("levels", highestLevel+1);
 								LevelFactory.LoadGameData();
 								PlayerPrefs.Save();
 							}else{
@@ -352,7 +352,7 @@ public class SettingsUI : MonoBehaviour {
 			{
 				ShowConfirm(5);
 			}
-			localFile.Dispose ();
+			request.Dispose ();
 
             ConfirmcloseButton.SetActive(true);
 
