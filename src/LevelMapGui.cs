@@ -72,7 +72,7 @@ public class LevelMapGui : MonoBehaviour{
         // Opens on the page holding the last unlocked level. For chapter-local level 21 this is
         // (20 / 20) + 1 = 2; the clamp keeps a fully or barely played chapter within
         // 1..totalPages.
-        pageNumber = Mathf.CeilToInt (((LevelFactory.getLastLockedLevel() - LevelChapterOffset -1) / itemsPerPage)) + 1;
+        pageNumber = Mathf.CeilToInt (((LevelFactory.getLastUnlockedLevel() - LevelChapterOffset -1) / itemsPerPage)) + 1;
         pageNumber = Mathf.Clamp (pageNumber, 1, totalPages);
         
         // Starts one screen width to the right so SlideIn can move the grid into place.
@@ -202,7 +202,7 @@ public class LevelMapGui : MonoBehaviour{
                         
                         // The first level of each chapter is always shown as open, even beyond the
                         // last unlocked level.
-                        if(levelNumber > LevelFactory.getLastLockedLevel() && levelNumber - LevelChapterOffset != 1) {
+                        if(levelNumber > LevelFactory.getLastUnlockedLevel() && levelNumber - LevelChapterOffset != 1) {
                             
                             GUI.DrawTexture(cellRect, Locked, ScaleMode.ScaleToFit, true);
                     

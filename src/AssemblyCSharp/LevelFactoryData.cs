@@ -120,7 +120,7 @@ public partial class LevelFactory
 	/// <summary>
 	/// The highest level the player may open: the last unlocked one, at most MaxLevels.
 	/// </summary>
-	public static int getLastLockedLevel()
+	public static int getLastUnlockedLevel()
 	{
 		return Mathf.Min(lastUnlockedLevel, MaxLevels);
 	}
